@@ -1,0 +1,10 @@
+/*
+ * Declares an empty class with no fields or methods.
+ */
+using UnityEngine;
+
+
+public class GeneralSharingiOSBridge
+{
+ 
+}

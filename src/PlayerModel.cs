@@ -1,0 +1,4 @@
+public class PlayerModel : BaseModel
+{
+    public BindableProperty<int> Money = new BindableProperty<int>();
+}
