@@ -4,10 +4,8 @@
  * returned.
  */
 using UnityEngine;
-using ArabicSupport;
 using System.Security.Cryptography;
 
-using Stores;
 
 
     public class CDKSystem

@@ -4,6 +4,17 @@
 public class Def {
 
     /// <summary>
+    /// 游戏模式：Debug 时 Debugger 才输出日志
+    /// </summary>
+    public enum GameMode
+    {
+        Debug,
+        Release,
+    }
+
+    public const GameMode GAME_MODE = GameMode.Release;
+
+    /// <summary>
     ///无效值
     /// </summary>
     public const int None = -1;

@@ -1,0 +1,6 @@
+/*
+ * Marks a screen of the UI framework.
+ */
+public interface IUIBase
+{
+}

@@ -1,0 +1,7 @@
+/*
+ * The screen ids of the UI framework, one per UIDatabase entry.
+ */
+public enum UIView
+{
+    StartView,
+}

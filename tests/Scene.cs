@@ -1,0 +1,35 @@
+// Boots the scene once per test run, the way the example does, with the save in a fresh
+// temporary folder. The engine and the game's systems are static, so tests run one at a time.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityStandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Scene
+{
+    private static bool _Booted;
+
+    public static void Boot()
+    {
+        if (_Booted) return;
+        _Booted = true;
+        string folder = Path.Combine(Path.GetTempPath(), "hoodle-tests-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
+        Player.LoadScene("Global", typeof(Global), typeof(TDGAManager), typeof(UnityAdsManager));
+        Player.Wait(3f);
+    }
+
+    public static string Text(string path)
+    {
+        return Player.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+    }
+
+    public static bool LogHas(string part)
+    {
+        return Player.Log.Any(l => l.Contains(part));
+    }
+}
