@@ -18,10 +18,15 @@ namespace UnityEngine
 
         public int GetInstanceID() { return _id; }
 
+        // A component's name is its GameObject's.
         public string name
         {
-            get { return _name; }
-            set { _name = value ?? ""; }
+            get { return this is Component c && c.gameObject != null ? c.gameObject.name : _name; }
+            set
+            {
+                if (this is Component c && c.gameObject != null) c.gameObject.name = value;
+                else _name = value ?? "";
+            }
         }
 
         public static bool operator ==(Object a, Object b)
@@ -177,7 +182,6 @@ namespace UnityEngine
         internal void Attach(GameObject go)
         {
             _gameObject = go;
-            name = go.name;
         }
 
         public GameObject gameObject { get { return _gameObject; } }
