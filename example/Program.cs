@@ -29,8 +29,11 @@ public static class Program
             }
             Console.Write(Player.Screen());
         }
-        Player.Quit();
-        Console.Write(Player.Screen());
+        if (!Player.Ended)
+        {
+            Player.Quit();
+            Console.Write(Player.Screen());
+        }
     }
 
     private static float Number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }

@@ -29,6 +29,13 @@ namespace UnityStandIn
             if (!Ended) Engine.RunFrame();
         }
 
+        // Input arrives during a frame's Update, so what it destroys is gone before the next frame.
+        private static void AfterInput()
+        {
+            Engine.FlushDestroys();
+            RunFrame();
+        }
+
         public static void Wait(float seconds)
         {
             int frames = Math.Max(1, (int)Math.Ceiling(seconds * FrameRate - 1e-3));
@@ -68,7 +75,7 @@ namespace UnityStandIn
         public static void Press(string path)
         {
             foreach (EventTrigger t in Need(path).GetComponents<EventTrigger>()) Engine.Guard(() => t.OnPointerDown(Pointer()));
-            RunFrame();
+            AfterInput();
         }
 
         public static void Release(string path)
@@ -76,7 +83,7 @@ namespace UnityStandIn
             GameObject go = Need(path);
             foreach (EventTrigger t in go.GetComponents<EventTrigger>()) Engine.Guard(() => t.OnPointerUp(Pointer()));
             Click(go);
-            RunFrame();
+            AfterInput();
         }
 
         public static void Tap(string path)
@@ -85,7 +92,7 @@ namespace UnityStandIn
             foreach (EventTrigger t in go.GetComponents<EventTrigger>()) Engine.Guard(() => t.OnPointerDown(Pointer()));
             foreach (EventTrigger t in go.GetComponents<EventTrigger>()) Engine.Guard(() => t.OnPointerUp(Pointer()));
             Click(go);
-            RunFrame();
+            AfterInput();
         }
 
         private static void Click(GameObject go)
@@ -103,7 +110,7 @@ namespace UnityStandIn
             if (field == null) throw new ArgumentException("No input field at " + path);
             field.text = text;
             field.onEndEdit.Invoke(text);
-            RunFrame();
+            AfterInput();
         }
 
         // A mouse drag: down at the first point, moving over a few frames, up at the second.
@@ -132,13 +139,13 @@ namespace UnityStandIn
         public static void Pause()
         {
             Engine.Broadcast("OnApplicationPause", true);
-            RunFrame();
+            AfterInput();
         }
 
         public static void Resume()
         {
             Engine.Broadcast("OnApplicationPause", false);
-            RunFrame();
+            AfterInput();
         }
 
         public static void Quit()

@@ -13,6 +13,9 @@ public static class Scene
 {
     private static bool _Booted;
 
+    // The screen and log right after boot, before any test has played.
+    public static string BootScreen { get; private set; }
+
     public static void Boot()
     {
         if (_Booted) return;
@@ -21,6 +24,7 @@ public static class Scene
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
         Player.LoadScene("Global", typeof(Global), typeof(TDGAManager), typeof(UnityAdsManager));
         Player.Wait(3f);
+        BootScreen = Player.Screen();
     }
 
     public static string Text(string path)
