@@ -26,4 +26,41 @@ public class BootTests
         Assert.Null(Player.Find("Ready(Clone)"));
         Assert.NotNull(Player.Find("Start(Clone)/Canvas/Level_Button/Button"));
     }
+
+    private static string SavePath
+    {
+        get { return System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, UnityEngine.Application.productName + ".sav"); }
+    }
+
+    [Fact]
+    public void TheSaveIsReadBackFromItsFile()
+    {
+        Scene.ToMenu();
+        Scene.SetGold(321);
+        Scene.SetEnergy(7);
+        ArchiveManager.Instance.ReloadArchive();
+        PlayerSys.Instance.LoadArchieve();
+        Assert.Equal(321, PlayerSys.Instance.GetAllGold());
+        Assert.Equal(7, PlayerSys.Instance.GetEnergy());
+    }
+
+    [Fact]
+    public void ASaveFromAnotherDeviceIsClearedAndAFreshOneMade()
+    {
+        Scene.ToMenu();
+        ArchiveDef.Archive other = new ArchiveDef.Archive { UniqueKey = "another device" };
+        other.DataList.Add(new ArchiveDef.ArchiveData { Gold = 999, Energy = 3, NowMainHoodle = 2 });
+        using (System.IO.FileStream file = System.IO.File.Create(SavePath))
+        {
+            ProtoBuf.Serializer.Serialize(file, other);
+        }
+        ArchiveManager.Instance.ReloadArchive();
+        Assert.Equal(0, ArchiveManager.Instance.GetArchiveDataCount());
+        PlayerSys.Instance.LoadArchieve();
+        Assert.Equal(0, PlayerSys.Instance.GetAllGold());
+        Assert.Equal(20, PlayerSys.Instance.GetEnergy());
+        Assert.Equal(1, PlayerSys.Instance.GetNowMainHoodleId());
+        Assert.True(PlayerSys.Instance.IsUnLockMainHoodle(1));
+        Assert.True(PlayerSys.Instance.IsMusicOn());
+    }
 }

@@ -27,6 +27,34 @@ public static class Scene
         BootScreen = Player.Screen();
     }
 
+    // Back to the main menu through the game's own panel manager.
+    public static void ToMenu()
+    {
+        Boot();
+        UIPanelManager.Show<Start>();
+        Player.RunFrame();
+        Player.NewLog();
+    }
+
+    public static void SetGold(int gold)
+    {
+        PlayerSys.Instance.ChangeGold(gold - PlayerSys.Instance.GetAllGold());
+    }
+
+    public static void SetEnergy(int energy)
+    {
+        ArchiveDef.ArchiveData save = ArchiveManager.Instance.GetArchiveData(0);
+        save.Energy = energy;
+        save.CostEnergyTick = DateTime.Now.Ticks;
+        save.UnlimitedTick = 0;
+        ArchiveManager.Instance.SaveArchive();
+    }
+
+    public static bool Active(string path)
+    {
+        return Player.Find(path) != null;
+    }
+
     public static string Text(string path)
     {
         return Player.Find(path).GetComponent<UnityEngine.UI.Text>().text;
