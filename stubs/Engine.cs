@@ -100,9 +100,10 @@ namespace UnityEngine
             return !(c is Behaviour b) || b.enabled;
         }
 
-        public static void Added(Component c)
+        public static void Added(Component c, bool fromPrefab)
         {
             if (c.gameObject.activeInHierarchy) Wake(c);
+            else if (fromPrefab && c is MonoBehaviour && Awoken.Add(c)) Send(c, "Awake");
         }
 
         private static void Wake(Component c)
@@ -193,11 +194,12 @@ namespace UnityEngine
 
         private static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
-            for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+            for (Type t = from.GetType(); t != null && t != typeof(Object); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsDefined(typeof(NonSerializedAttribute)) || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || typeof(Delegate).IsAssignableFrom(f.FieldType)
+                        || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
             }
@@ -218,7 +220,20 @@ namespace UnityEngine
                 for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(array.GetValue(i), map), i);
                 return copy;
             }
+            // Listeners added at run time are not serialized, so a copy's events start empty.
+            if (value is UnityEngine.Events.UnityEvent || IsGenericEvent(value)) return Activator.CreateInstance(value.GetType());
+            if (value != null && value.GetType().IsClass && value.GetType().IsSerializable && value.GetType().Assembly != typeof(object).Assembly)
+                return MemberwiseCopy.Invoke(value, null);
             return value;
+        }
+
+        private static readonly MethodInfo MemberwiseCopy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        private static bool IsGenericEvent(object value)
+        {
+            for (Type t = value?.GetType(); t != null; t = t.BaseType)
+                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(UnityEngine.Events.UnityEvent<>)) return true;
+            return false;
         }
 
         // ---- destroy ----

@@ -24,22 +24,19 @@ namespace UnityStandIn
             return root;
         }
 
+        // What the caller did since the last frame happened during it, as input does in Unity's
+        // Update: what it destroyed is gone before this frame runs.
         public static void RunFrame()
         {
-            if (!Ended) Engine.RunFrame();
-        }
-
-        // Input arrives during a frame's Update, so what it destroys is gone before the next frame.
-        private static void AfterInput()
-        {
+            if (Ended) return;
             Engine.FlushDestroys();
-            RunFrame();
+            Engine.RunFrame();
         }
 
         public static void Wait(float seconds)
         {
             int frames = Math.Max(1, (int)Math.Ceiling(seconds * FrameRate - 1e-3));
-            for (int i = 0; i < frames && !Ended; i++) Engine.RunFrame();
+            for (int i = 0; i < frames && !Ended; i++) RunFrame();
         }
 
         private static int FrameRate { get { return Application.targetFrameRate > 0 ? Application.targetFrameRate : 30; } }
@@ -75,7 +72,7 @@ namespace UnityStandIn
         public static void Press(string path)
         {
             foreach (EventTrigger t in Need(path).GetComponents<EventTrigger>()) Engine.Guard(() => t.OnPointerDown(Pointer()));
-            AfterInput();
+            RunFrame();
         }
 
         public static void Release(string path)
@@ -83,7 +80,7 @@ namespace UnityStandIn
             GameObject go = Need(path);
             foreach (EventTrigger t in go.GetComponents<EventTrigger>()) Engine.Guard(() => t.OnPointerUp(Pointer()));
             Click(go);
-            AfterInput();
+            RunFrame();
         }
 
         public static void Tap(string path)
@@ -92,7 +89,7 @@ namespace UnityStandIn
             foreach (EventTrigger t in go.GetComponents<EventTrigger>()) Engine.Guard(() => t.OnPointerDown(Pointer()));
             foreach (EventTrigger t in go.GetComponents<EventTrigger>()) Engine.Guard(() => t.OnPointerUp(Pointer()));
             Click(go);
-            AfterInput();
+            RunFrame();
         }
 
         private static void Click(GameObject go)
@@ -110,7 +107,7 @@ namespace UnityStandIn
             if (field == null) throw new ArgumentException("No input field at " + path);
             field.text = text;
             field.onEndEdit.Invoke(text);
-            AfterInput();
+            RunFrame();
         }
 
         // A mouse drag: down at the first point, moving over a few frames, up at the second.
@@ -136,16 +133,23 @@ namespace UnityStandIn
             RunFrame();
         }
 
+        // Sends a message to every script on the object, as physics sends OnTriggerEnter or OnCollisionEnter.
+        public static void Send(GameObject target, string message, object argument)
+        {
+            foreach (Component c in target.GetComponents<Component>()) Engine.Send(c, message, argument);
+            RunFrame();
+        }
+
         public static void Pause()
         {
             Engine.Broadcast("OnApplicationPause", true);
-            AfterInput();
+            RunFrame();
         }
 
         public static void Resume()
         {
             Engine.Broadcast("OnApplicationPause", false);
-            AfterInput();
+            RunFrame();
         }
 
         public static void Quit()

@@ -131,7 +131,7 @@ namespace UnityEngine
             foreach (Component c in components)
                 if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface)
-                return AddComponent(type);
+                return AddComponent(type, true);
             return null;
         }
 
@@ -163,12 +163,16 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        public Component AddComponent(Type type)
+        public Component AddComponent(Type type) { return AddComponent(type, false); }
+
+        // A placeholder's component stands for one its prefab already had, which Unity woke when the
+        // prefab came into the scene, so it wakes at once even on an inactive object.
+        private Component AddComponent(Type type, bool fromPrefab)
         {
             Component c = (Component)Activator.CreateInstance(type, true);
             c.Attach(this);
             components.Add(c);
-            if (inScene) Engine.Added(c);
+            if (inScene) Engine.Added(c, fromPrefab);
             return c;
         }
 
@@ -197,6 +201,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
+        [SerializeField]
         private bool _enabled = true;
 
         public bool enabled

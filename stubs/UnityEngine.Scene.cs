@@ -230,6 +230,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
+        [SerializeField]
         private Material _sharedMaterial;
         public bool enabled = true;
 

@@ -140,6 +140,7 @@ namespace UnityEngine.UI
     {
         public class ToggleEvent : UnityEvent<bool> { }
 
+        [SerializeField]
         private bool _isOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
 
@@ -159,6 +160,7 @@ namespace UnityEngine.UI
     {
         public class OnChangeEvent : UnityEvent<string> { }
 
+        [SerializeField]
         private string _text = "";
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public OnChangeEvent onEndEdit = new OnChangeEvent();
@@ -179,6 +181,7 @@ namespace UnityEngine.UI
     {
         public class SliderEvent : UnityEvent<float> { }
 
+        [SerializeField]
         private float _value;
         public float minValue;
         public float maxValue = 1f;

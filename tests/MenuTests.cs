@@ -20,6 +20,8 @@ public class MenuTests
     public void MusicButtonFlipsSavesAndStopsOrStartsTheMusic()
     {
         Scene.ToMenu();
+        Player.Wait(2f);
+        Player.NewLog();
         bool before = PlayerSys.Instance.IsMusicOn();
         Player.Tap(Menu + "Setting/Music_Button/Button");
         Player.Wait(2f);
