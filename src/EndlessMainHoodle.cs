@@ -493,13 +493,14 @@ public class EndlessMainHoodle : MonoBehaviour
 
     public void ChangeMainHoodle(int id)
     {
-        string resource = GlobalConfig.GetProtoMainHoodleById(PlayerSys.Instance.GetNowMainHoodleId()).Resource;
+        string resource = GlobalConfig.GetProtoMainHoodleById(id).Resource;
         GameObject obj = Instantiate(Resources.Load<GameObject>("MainHoodle/" + resource));
         Destroy(obj.GetComponent<MainHoodle>());
         obj.transform.position = GameObject.transform.position;
-        EndLessGame.Instance.SetMainHoodleParent(obj);
-        Destroy(GameObject);
-        GameObject = gameObject;
+        Destroy(_HoodleMesh.gameObject);
+        _HoodleMesh = obj.transform.Find("Hoodle");
+        _HoodleMesh.SetParent(GameObject.transform);
+        Destroy(obj);
         _Rigidbody = GameObject.transform.GetComponent<Rigidbody>();
      }
 
