@@ -36,15 +36,18 @@ public static class Program
         }
     }
 
+    // A path may hold spaces ("Scroll View"), so it runs to the end of the line.
+    private static string Rest(string[] words) { return string.Join(" ", words, 1, words.Length - 1); }
+
     private static float Number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }
 
     private static void Run(string[] words)
     {
         switch (words[0])
         {
-            case "tap": Player.Tap(words[1]); break;
-            case "press": Player.Press(words[1]); break;
-            case "release": Player.Release(words[1]); break;
+            case "tap": Player.Tap(Rest(words)); break;
+            case "press": Player.Press(Rest(words)); break;
+            case "release": Player.Release(Rest(words)); break;
             case "type": Player.Type(words[1], words.Length > 2 ? words[2] : ""); break;
             case "drag":
                 string[] p = string.Join(" ", words, 1, words.Length - 1).Split(' ', StringSplitOptions.RemoveEmptyEntries);

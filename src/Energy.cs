@@ -224,7 +224,7 @@ public class Energy
             RefreshTimeTask.Stop();
         }
         _Trans.gameObject.SetActive(false);
-        Delegate[] tempDelegates = PlayerSys.Instance.RefreshEnergy.GetInvocationList();
+        Delegate[] tempDelegates = PlayerSys.Instance.RefreshEnergy == null ? new Delegate[0] : PlayerSys.Instance.RefreshEnergy.GetInvocationList();
         foreach (var item in tempDelegates)
         {
             if (item.Method.Name == "RefreshEnergy")
