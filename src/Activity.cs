@@ -70,6 +70,7 @@ public class Activity : UIPanelBehaviour
         _Button.onClick.AddListener(OnEjectCloseButtonClick);
         _EjectCloseButton = EjectGameObject.transform.Find("EjectFace/Close").gameObject;
         _EjectCloseButton.gameObject.SetActive(false);
+        _EjectCloseButton.GetComponent<Button>().onClick.AddListener(OnEjectCloseButtonClick);
         _Button = EjectGameObject.transform.Find("EjectFace/PlayVideo/PlayButton").GetComponent<Button>();
         _Button.onClick.AddListener(OnEjectVideoButtonClick);
         _IsNewSkin = EjectGameObject.transform.Find("EjectFace/Card/Font").gameObject;
@@ -220,11 +221,11 @@ public class Activity : UIPanelBehaviour
             System.DateTime nowDateTime = System.DateTime.Now;
             System.DateTime nextDateTime = System.DateTime.MaxValue;
             //获取下次刷新时间
-            if (nowDateTime.Hour < 6)
+            if (nowDateTime.Hour < 9)
             {
-                nextDateTime = new System.DateTime(nowDateTime.Year, nowDateTime.Month, nowDateTime.Day, 6, 0, 0);
+                nextDateTime = new System.DateTime(nowDateTime.Year, nowDateTime.Month, nowDateTime.Day, 9, 0, 0);
             }
-            else if (nowDateTime.Hour >= 6 && nowDateTime.Hour < 12)
+            else if (nowDateTime.Hour >= 9 && nowDateTime.Hour < 12)
             {
                 nextDateTime = new System.DateTime(nowDateTime.Year, nowDateTime.Month, nowDateTime.Day, 12, 0, 0);
             }
@@ -234,12 +235,12 @@ public class Activity : UIPanelBehaviour
             }
             else if (nowDateTime.Hour >= 18 && nowDateTime.Hour < 21)
             {
-                nextDateTime = new System.DateTime(nowDateTime.Year, nowDateTime.Month, nowDateTime.Day, 21, 0, 0);
+                nextDateTime = new System.DateTime(nowDateTime.Year, nowDateTime.Month, nowDateTime.Day, 9, 0, 0).AddDays(1);
             }
             else if (nowDateTime.Hour >= 21 && nowDateTime.Hour <= 24)
             {
                 System.DateTime tempDateTime = nowDateTime.AddDays(1);
-                nextDateTime = new System.DateTime(tempDateTime.Year, tempDateTime.Month, tempDateTime.Day, 6, 0, 0);
+                nextDateTime = new System.DateTime(tempDateTime.Year, tempDateTime.Month, tempDateTime.Day, 9, 0, 0);
             }
             Global.Instance.ShowRefreshText(nextDateTime.Hour);
             yield break;
@@ -407,9 +408,8 @@ public class Activity : UIPanelBehaviour
                 _Sprite.sprite = SpriteManager.Instance.GetSprite("Energy2");
                 _Sprite.SetNativeSize();
                 _NewMark.SetActive(false);
-                //没有视频
-                _VideoGameObject.SetActive(false);
-                _EjectCloseButton.gameObject.SetActive(true);
+                _VideoGameObject.SetActive(true);
+                _EjectCloseButton.gameObject.SetActive(false);
                 UnityAdsManager.Instance.AlreadyShowAd(UnityAdsManager.AdType.Double);
                 break;
         }

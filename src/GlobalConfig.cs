@@ -371,7 +371,7 @@ public static class GlobalConfig
         }
 
         List<int> ids = new List<int>();
-        if (DealRandomLibraries.ContainsKey(type))
+        if (DealRandomLibraries.ContainsKey(type) && DealRandomLibraries[type].Count > 0)
         {
             List<DealRandomLibrary> idAndProbabilitys = DealRandomLibraries[type];
             for (int i = 0; i < numsForRotate.Count; i++)

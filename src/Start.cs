@@ -207,18 +207,18 @@ public class Start : UIPanelBehaviour
     //得到下次刷新活动的时间
     private DateTime GetNextRefreshTime()
     {
-        // Boundaries are 06:00, 12:00, 18:00 and 21:00 local time, and each branch picks the first
+        // Boundaries are 09:00, 12:00, 18:00 and 21:00 local time, and each branch picks the first
         // boundary later than now.
         DateTime d = DateTime.Now;
 
         // Every hour from 0 to 23 matches one branch below, so MaxValue is always replaced.
         DateTime nextRefreshTime = DateTime.MaxValue;
        
-        if (d.Hour>=0&&d.Hour<6)
+        if (d.Hour>=0&&d.Hour<9)
         {
-             nextRefreshTime = new DateTime(d.Year, d.Month, d.Day, 6, 0, 0);
+             nextRefreshTime = new DateTime(d.Year, d.Month, d.Day, 9, 0, 0);
         }
-        else if (d.Hour >= 6 && d.Hour < 12)
+        else if (d.Hour >= 9 && d.Hour < 12)
         {
             nextRefreshTime = new DateTime(d.Year, d.Month, d.Day, 12, 0, 0);
         }
@@ -232,10 +232,10 @@ public class Start : UIPanelBehaviour
         }
         else if (d.Hour >= 21 && d.Hour <= 24)
         {
-            // From 21:00 on, the next boundary is 06:00 tomorrow; AddDays carries the month and
-            // year, so 22:15 on a month's last day gives 06:00 on the next month's first day.
+            // From 21:00 on, the next boundary is 09:00 tomorrow; AddDays carries the month and
+            // year, so 22:15 on a month's last day gives 09:00 on the next month's first day.
             DateTime dd = d.AddDays(1);
-            nextRefreshTime = new DateTime(dd.Year, dd.Month, dd.Day, 6, 0, 0);
+            nextRefreshTime = new DateTime(dd.Year, dd.Month, dd.Day, 9, 0, 0);
         }
         return nextRefreshTime;
     }

@@ -206,6 +206,7 @@ public class EndlessTests
         Endless.Start();
         Scene.SetGold(0);
         PlayerSys.Instance.SetMaxScore(0);
+        Scene.ResetRating();
         Endless.Shoot(Endless.Triggers[0]);
         Player.Wait(2f);
         Die();
@@ -225,6 +226,8 @@ public class EndlessTests
         Assert.Equal(points / 5 + Endless.Game.NowLevel, coins);
         Assert.Equal(coins.ToString(), Scene.Text(Endless.End + "Lose/Coin"));
         Assert.Equal(Endless.Game.NowLevel.ToString(), Scene.Text(Endless.End + "Lose/Round"));
+        Assert.True(Scene.Active("Global/Canvas/Evaluate"));
+        Player.Tap("Global/Canvas/Evaluate/Evaluate/LaterButton");
     }
 
     [Fact]

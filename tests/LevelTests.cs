@@ -193,11 +193,16 @@ public class LevelTests
     public void ABossLevelWonAsksForARating()
     {
         Levels.OpenPages(12);
-        Global.Instance.ShowEvaluatePanel(Global.EvaluateType.Invalid);
+        Scene.ResetRating();
+        Levels.Start(11);
+        Levels.Shoot(0, 1);
+        Assert.False(Scene.Active("Global/Canvas/Evaluate"));
+        Player.Tap(Levels.End + "Win/HomeButton");
+        Player.Tap("Start(Clone)/Canvas/Level_Button/Button");
         Levels.Start(12);
         Levels.Shoot(0, 1);
-        Assert.Equal(!PlayerSys.Instance.IsAlreadyGiveScore() && !PlayerSys.Instance.IsRejectFinishBossLevelGiveScore(),
-            Scene.Active("Global/Canvas/Evaluate"));
+        Assert.True(Scene.Active("Global/Canvas/Evaluate"));
+        Player.Tap("Global/Canvas/Evaluate/Evaluate/LaterButton");
     }
 
     [Fact]

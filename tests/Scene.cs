@@ -50,6 +50,17 @@ public static class Scene
         ArchiveManager.Instance.SaveArchive();
     }
 
+    // Neither rated nor refused yet, and no prompt showing.
+    public static void ResetRating()
+    {
+        ArchiveDef.ArchiveData save = ArchiveManager.Instance.GetArchiveData(0);
+        save.AlreadyGiveScore = false;
+        save.AlreadyRejectGetSkinGiveScore = false;
+        save.AlreadyRejectFinishBossLevelGiveScore = false;
+        save.AlreadyRejectEndlessMaxScoreGiveScore = false;
+        if (Active("Global/Canvas/Evaluate")) Player.Tap("Global/Canvas/Evaluate/Evaluate/LaterButton");
+    }
+
     public static bool Active(string path)
     {
         return Player.Find(path) != null;
