@@ -127,9 +127,11 @@ namespace UnityStandIn
             RunFrame();
         }
 
+        // A key press: the frame it goes down, then the frame it comes up.
         public static void Key(KeyCode key)
         {
             Input.KeysDown.Add(key);
+            RunFrame();
             RunFrame();
         }
 

@@ -21,6 +21,7 @@ public class EndlessTests
     // Round 1 places the given obstacles, the way its rule says.
     private static GameObject[] StartWithObstacles(int count, params int[] ids)
     {
+        Scene.Boot();
         EndLessCreateRuleDefine rule = GlobalConfig.GetProtoEndlessCreateRuleByLevel(1);
         List<int> saved = rule.Obstacle.ToList();
         int savedNum = rule.ObstacleNum;

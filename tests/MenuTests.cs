@@ -61,6 +61,7 @@ public class MenuTests
     [Fact]
     public void BonusMarkShowsWhileWheelSlotsRemain()
     {
+        Scene.Boot();
         PlayerSys.Instance.SetLastRefreshTime(0);
         Scene.ToMenu();
         Assert.True(Scene.Active(Menu + "ViewOK_Button/Font"));

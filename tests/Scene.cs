@@ -16,12 +16,18 @@ public static class Scene
     // The screen and log right after boot, before any test has played.
     public static string BootScreen { get; private set; }
 
+    // Before any test code runs, so that no test ever reads or writes the player's own save.
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void UseATemporarySaveFolder()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "hoodle-tests-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
+    }
+
     public static void Boot()
     {
         if (_Booted) return;
         _Booted = true;
-        string folder = Path.Combine(Path.GetTempPath(), "hoodle-tests-" + Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
         Player.LoadScene("Global", typeof(Global), typeof(TDGAManager), typeof(UnityAdsManager));
         Player.Wait(3f);
         BootScreen = Player.Screen();

@@ -20,6 +20,7 @@ public class ShopTests
     [Fact]
     public void ASkinIsBoughtWithGoldThenEquipped()
     {
+        Scene.Boot();
         ArchiveManager.Instance.GetArchiveData(0).UnLockMainHoodles = Utility.AddBinary(0, 1);
         PlayerSys.Instance.SetNowMainHoodleId(1);
         Scene.SetGold(250);
@@ -40,6 +41,7 @@ public class ShopTests
     [Fact]
     public void TooLittleGoldShowsDialog102AndBuysNothing()
     {
+        Scene.Boot();
         ArchiveManager.Instance.GetArchiveData(0).UnLockMainHoodles = Utility.AddBinary(0, 1);
         Scene.SetGold(10);
         OpenSkins();
@@ -55,6 +57,7 @@ public class ShopTests
     [Fact]
     public void AnOwnedSkinIsEquippedAndItsNewMarkCleared()
     {
+        Scene.Boot();
         PlayerSys.Instance.UnLockMainHoodle(3);
         PlayerSys.Instance.AddNewMainHoodle(3);
         PlayerSys.Instance.SetNowMainHoodleId(1);
