@@ -83,6 +83,7 @@ public class ViewManager : MonoSingleton<ViewManager> {
         // Pool-on-load screens stay alive for the next Show; all others are destroyed and dropped
         // from the created list, so the next Show builds them again from the prefab.
         if (!top.IsPoolOnLoad) {
+            _Handler = null;
             if (top.Tweens != null) {
                 // A screen with tweens lets its hide animation finish before it is destroyed;
                 // without a handler it is destroyed at once.
@@ -139,6 +140,7 @@ public class ViewManager : MonoSingleton<ViewManager> {
 
         if (!top.IsPoolOnLoad)
         {
+            _Handler = null;
             if (top.Tweens != null)
             {
                 _Handler = top.Tweens.GetTweenHandler();
