@@ -21,7 +21,6 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string), MethodInfo> Messages = new Dictionary<(Type, string), MethodInfo>();
 
         public static readonly List<string> Log = new List<string>();
-        public static int FrameCount;
 
         private class InvokeEntry
         {
@@ -38,8 +37,6 @@ namespace UnityEngine
         }
 
         public static void RemoveRoot(GameObject go) { Roots.Remove(go); }
-
-        public static int RootIndex(GameObject go) { return Roots.IndexOf(go); }
 
         public static IEnumerable<GameObject> SceneRoots { get { return Roots.Where(r => !r.destroyed).ToList(); } }
 
@@ -95,11 +92,6 @@ namespace UnityEngine
             }
         }
 
-        private static bool IsEnabled(Component c)
-        {
-            return !(c is Behaviour b) || b.enabled;
-        }
-
         public static void Added(Component c, bool fromPrefab)
         {
             if (c.gameObject.activeInHierarchy) Wake(c);
@@ -110,7 +102,7 @@ namespace UnityEngine
         {
             if (!(c is MonoBehaviour) || c.destroyed) return;
             if (Awoken.Add(c)) Send(c, "Awake");
-            if (!c.destroyed && c.gameObject.activeInHierarchy && IsEnabled(c) && Enabled.Add(c)) Send(c, "OnEnable");
+            if (!c.destroyed && c.gameObject.activeInHierarchy && Enabled.Add(c)) Send(c, "OnEnable");
         }
 
         private static void Sleep(Component c)
@@ -127,13 +119,6 @@ namespace UnityEngine
             }
         }
 
-        public static void EnabledChanged(Behaviour b, bool enabled)
-        {
-            if (!b.gameObject.inScene) return;
-            if (enabled && b.gameObject.activeInHierarchy) Wake(b);
-            else if (!enabled) Sleep(b);
-        }
-
         private static IEnumerable<GameObject> Hierarchy(GameObject go)
         {
             yield return go;
@@ -146,7 +131,7 @@ namespace UnityEngine
         {
             return Roots.ToList().Where(r => !r.destroyed && r.activeInHierarchy)
                 .SelectMany(Hierarchy).Where(g => g.activeInHierarchy)
-                .SelectMany(g => g.components.ToList()).Where(c => !c.destroyed && c is MonoBehaviour && IsEnabled(c)).ToList();
+                .SelectMany(g => g.components.ToList()).Where(c => !c.destroyed && c is MonoBehaviour).ToList();
         }
 
         // ---- copies ----
@@ -295,17 +280,6 @@ namespace UnityEngine
             return co;
         }
 
-        public static void StopCoroutine(Coroutine co)
-        {
-            if (co != null) co.Done = true;
-        }
-
-        public static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in Coroutines.Where(c => c.Owner == owner && c.Stack.Count > 0 && c.Stack.Last() == routine))
-                co.Done = true;
-        }
-
         public static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in Coroutines.Where(c => c.Owner == owner)) co.Done = true;
@@ -377,7 +351,6 @@ namespace UnityEngine
 
         public static void RunFrame()
         {
-            FrameCount++;
             Time.Advance();
             foreach (Component c in LiveComponents())
             {
@@ -429,9 +402,7 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float Seconds;
 

@@ -95,10 +95,8 @@ namespace UnityStandIn
         private static void Click(GameObject go)
         {
             foreach (EventTrigger t in go.GetComponents<EventTrigger>()) Engine.Guard(() => t.OnPointerClick(Pointer()));
-            foreach (Button b in go.GetComponents<Button>())
-                if (b.interactable) b.onClick.Invoke();
-            foreach (Toggle t in go.GetComponents<Toggle>())
-                if (t.interactable) t.isOn = !t.isOn;
+            foreach (Button b in go.GetComponents<Button>()) b.onClick.Invoke();
+            foreach (Toggle t in go.GetComponents<Toggle>()) t.isOn = !t.isOn;
         }
 
         public static void Type(string path, string text)
@@ -106,7 +104,6 @@ namespace UnityStandIn
             InputField field = Need(path).GetComponent<InputField>();
             if (field == null) throw new ArgumentException("No input field at " + path);
             field.text = text;
-            field.onEndEdit.Invoke(text);
             RunFrame();
         }
 
@@ -206,5 +203,8 @@ namespace UnityStandIn
         }
 
         public static IReadOnlyList<string> Log { get { return Engine.Log; } }
+
+        // Whether target has an Invoke of the method waiting.
+        public static bool IsInvoking(MonoBehaviour target, string method) { return Engine.IsInvoking(target, method); }
     }
 }

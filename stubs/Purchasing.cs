@@ -7,11 +7,11 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { Consumable }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum InitializationFailureReason { PurchasingUnavailable }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
     public enum PurchaseFailureReason
     {
@@ -21,7 +21,6 @@ namespace UnityEngine.Purchasing
         SignatureInvalid,
         UserCancelled,
         PaymentDeclined,
-        DuplicateTransaction,
         Unknown,
     }
 
@@ -64,13 +63,13 @@ namespace UnityEngine.Purchasing
 
     public class ConfigurationBuilder
     {
-        public readonly List<ProductDefinition> products = new List<ProductDefinition>();
+        private readonly List<ProductDefinition> _products = new List<ProductDefinition>();
 
         public static ConfigurationBuilder Instance(IPurchasingModule module) { return new ConfigurationBuilder(); }
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new ProductDefinition(id, type));
+            _products.Add(new ProductDefinition(id, type));
             return this;
         }
     }
@@ -87,13 +86,8 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public readonly string id;
-        public readonly ProductType type;
 
-        public ProductDefinition(string id, ProductType type)
-        {
-            this.id = id;
-            this.type = type;
-        }
+        public ProductDefinition(string id, ProductType type) { this.id = id; }
     }
 
     public class ProductMetadata

@@ -75,9 +75,8 @@ namespace GooglePlayGames.BasicApi
 
     public class Achievement
     {
-        public string Id;
         public int CurrentSteps;
-        public bool IsUnlocked;
+        internal bool IsUnlocked;
     }
 }
 
@@ -99,7 +98,7 @@ namespace GooglePlayGames
 
         public Achievement GetAchievement(string id)
         {
-            if (!Achievements.TryGetValue(id, out Achievement a)) Achievements[id] = a = new Achievement { Id = id };
+            if (!Achievements.TryGetValue(id, out Achievement a)) Achievements[id] = a = new Achievement();
             return a;
         }
 
@@ -310,7 +309,7 @@ public class LeanTween : MonoBehaviour
 
 // The Android bridge: objects keep their calls; startActivity writes the intent to the log and
 // java.io.File.exists asks the file system.
-public class AndroidJavaObject : IDisposable
+public class AndroidJavaObject
 {
     internal readonly string ClassName;
     internal readonly object[] Args;
@@ -356,8 +355,6 @@ public class AndroidJavaObject : IDisposable
     }
 
     public override string ToString() { return Args.Length > 0 ? Convert.ToString(Args[0]) : ClassName; }
-
-    public void Dispose() { }
 }
 
 public class AndroidJavaClass : AndroidJavaObject

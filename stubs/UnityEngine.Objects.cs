@@ -70,11 +70,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Engine.Destroy(obj); }
 
-        public static void Destroy(Object obj, float t) { Engine.Destroy(obj); }
-
         public static void DestroyObject(Object obj) { Engine.Destroy(obj); }
-
-        public static void DestroyImmediate(Object obj) { Engine.Destroy(obj); Engine.FlushDestroys(); }
 
         public static void DontDestroyOnLoad(Object target) { }
     }
@@ -90,8 +86,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false, true) { }
 
         internal GameObject(string name, bool placeholder, bool inScene)
@@ -99,7 +93,7 @@ namespace UnityEngine
             this.name = name;
             this.placeholder = placeholder;
             this.inScene = inScene;
-            _transform = new RectTransform();
+            _transform = new Transform();
             _transform.Attach(this);
             components.Add(_transform);
             if (inScene) Engine.AddRoot(this);
@@ -135,15 +129,9 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
+        internal T[] GetComponents<T>()
         {
             return components.Where(c => !c.destroyed).OfType<T>().ToArray();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            T[] all = GetComponentsInChildren<T>();
-            return all.Length > 0 ? all[0] : default(T);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -193,56 +181,19 @@ namespace UnityEngine
         public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
         public bool CompareTag(string tag) { return _gameObject.CompareTag(tag); }
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(); }
     }
 
-    public class Behaviour : Component
-    {
-        [SerializeField]
-        private bool _enabled = true;
-
-        public bool enabled
-        {
-            get { return _enabled; }
-            set
-            {
-                if (_enabled == value) return;
-                _enabled = value;
-                Engine.EnabledChanged(this, value);
-            }
-        }
-
-        public bool isActiveAndEnabled { get { return _enabled && gameObject.activeInHierarchy; } }
-    }
+    public class Behaviour : Component { }
 
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(routine); }
-
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
-
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
-
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-
-        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
-    }
+    public class ScriptableObject : Object { }
 
     public class Transform : Component, IEnumerable
     {
@@ -260,7 +211,6 @@ namespace UnityEngine
         }
 
         public int childCount { get { return children.Count; } }
-        public Transform root { get { return _parent == null ? this : _parent.root; } }
 
         public Vector3 position
         {
@@ -273,22 +223,6 @@ namespace UnityEngine
             get { return _parent == null ? localRotation : _parent.rotation * localRotation; }
             set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public void SetParent(Transform parent) { SetParent(parent, true); }
 
@@ -314,13 +248,6 @@ namespace UnityEngine
         public void SetAsFirstSibling() { MoveSibling(0); }
 
         public void SetAsLastSibling() { MoveSibling(int.MaxValue); }
-
-        public void SetSiblingIndex(int index) { MoveSibling(index); }
-
-        public int GetSiblingIndex()
-        {
-            return _parent == null ? Engine.RootIndex(gameObject) : _parent.children.IndexOf(this);
-        }
 
         private void MoveSibling(int index)
         {
@@ -356,39 +283,18 @@ namespace UnityEngine
             return children[index];
         }
 
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t._parent)
-                if (t == parent) return true;
-            return false;
-        }
-
-        public void Translate(Vector3 translation) { localPosition += translation; }
-
         public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
-
-        public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
-
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
         public void Rotate(float x, float y, float z, Space relativeTo)
         {
-            if (relativeTo == Space.Self) Rotate(x, y, z);
+            if (relativeTo == Space.Self) Rotate(new Vector3(x, y, z));
             else rotation = Quaternion.Euler(x, y, z) * rotation;
         }
-
-        public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
 
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }
 
     public enum Space { World, Self }
-
-    public class RectTransform : Transform
-    {
-        public Vector2 anchoredPosition;
-        public Vector2 sizeDelta;
-    }
 
     // Attributes the game's scripts carry; the stand-in reads SerializeField when copying.
     [AttributeUsage(AttributeTargets.Field)]
@@ -399,22 +305,4 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Class)]
     public class ExecuteInEditMode : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class RequireComponent : Attribute
-    {
-        public RequireComponent(Type type) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class HeaderAttribute : Attribute
-    {
-        public HeaderAttribute(string header) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class RangeAttribute : Attribute
-    {
-        public RangeAttribute(float min, float max) { }
-    }
 }

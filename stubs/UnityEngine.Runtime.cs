@@ -15,18 +15,12 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float timeScale = 1f;
-        public static int frameCount { get { return Engine.FrameCount; } }
-        public static float fixedDeltaTime { get { return deltaTime; } }
 
+        // One frame: 1 / targetFrameRate seconds, times timeScale.
         internal static void Advance()
         {
-            unscaledDeltaTime = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
-            unscaledTime += unscaledDeltaTime;
-            deltaTime = unscaledDeltaTime * timeScale;
+            deltaTime = timeScale / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
             time += deltaTime;
         }
     }
@@ -43,21 +37,14 @@ namespace UnityEngine
 
         public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-
         public static void LogException(Exception exception) { Write("Exception: " + exception); }
     }
 
     public enum RuntimePlatform
     {
-        OSXEditor,
         OSXPlayer,
-        WindowsPlayer,
-        WindowsEditor,
         IPhonePlayer,
         Android,
-        LinuxPlayer,
-        LinuxEditor,
     }
 
     public enum SystemLanguage
@@ -72,13 +59,12 @@ namespace UnityEngine
     public static class Application
     {
         // The game's product name, set here in one place.
-        public const string ProductName = "Hoodle";
+        private const string ProductName = "Hoodle";
 
         public static int targetFrameRate = 30;
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isMobilePlatform { get { return true; } }
         public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
         public static string productName { get { return ProductName; } }
 
         public static SystemLanguage systemLanguage
@@ -90,9 +76,7 @@ namespace UnityEngine
                 if (name.StartsWith("zh"))
                     return name.Contains("hant") || name.EndsWith("-tw") || name.EndsWith("-hk") || name.EndsWith("-mo")
                         ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
-                string english = culture.TwoLetterISOLanguageName == "iv" ? "English" : culture.Parent.EnglishName.Split(' ')[0];
-                return Enum.TryParse(culture.IsNeutralCulture ? culture.EnglishName.Split(' ')[0] : english, out SystemLanguage language)
-                    ? language : SystemLanguage.English;
+                return Enum.TryParse(culture.EnglishName.Split(' ')[0], out SystemLanguage language) ? language : SystemLanguage.English;
             }
         }
 
@@ -128,13 +112,6 @@ namespace UnityEngine
     {
         public static int width { get { return 720; } }
         public static int height { get { return 1280; } }
-        public static int sleepTimeout;
-    }
-
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class SystemInfo
@@ -158,10 +135,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Escape,
-        Return,
-        Space,
     }
 
     public static class Input
@@ -179,8 +153,6 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) { return KeysDown.Contains(key); }
 
-        public static int touchCount { get { return 0; } }
-
         internal static void EndFrame()
         {
             ButtonDown = false;
@@ -191,7 +163,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random _random = new System.Random();
+        private static readonly System.Random _random = new System.Random();
 
         public static int Range(int min, int max) { return max <= min ? min : _random.Next(min, max); }
 
@@ -199,7 +171,6 @@ namespace UnityEngine
 
         public static float value { get { return (float)_random.NextDouble(); } }
 
-        public static void InitState(int seed) { _random = new System.Random(seed); }
     }
 
     // Blank assets: one per path, the same object each time.
@@ -209,11 +180,9 @@ namespace UnityEngine
 
         public static Object Load(string path) { return Load<GameObject>(path); }
 
-        public static Object Load(string path, Type type) { return Load(path, type, true); }
+        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T), true); }
-
-        private static Object Load(string path, Type type, bool create)
+        private static Object Load(string path, Type type)
         {
             Type key = typeof(Component).IsAssignableFrom(type) ? typeof(GameObject) : type;
             if (!Assets.TryGetValue((path, key), out Object asset))
@@ -233,15 +202,11 @@ namespace UnityEngine
 
     public class WWW : IDisposable
     {
-        public readonly string url;
         public byte[] bytes { get; private set; }
         public string error { get; private set; }
-        public bool isDone { get { return true; } }
-        public string text { get { return bytes == null ? "" : Encoding.UTF8.GetString(bytes); } }
 
         public WWW(string url)
         {
-            this.url = url;
             string path = url.StartsWith("file://") ? url.Substring("file://".Length) : url;
             if (File.Exists(path)) bytes = File.ReadAllBytes(path);
             else error = "Couldn't open file " + path;

@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         private static readonly List<string> Names = new List<string> { "Default" };
 
-        public static int NameToLayer(string name)
+        private static int NameToLayer(string name)
         {
             if (!Names.Contains(name)) Names.Add(name);
             return Names.IndexOf(name);
@@ -25,8 +25,6 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     public static class Physics
     {
         // Speed lost every second by a rolling body, in units per second.
@@ -35,11 +33,6 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit();
-            return false;
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
-        {
             return false;
         }
 
@@ -55,9 +48,7 @@ namespace UnityEngine
     {
         public Vector3 point;
         public Vector3 normal;
-        public float distance;
         public Collider collider;
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public class Rigidbody : Component
@@ -68,10 +59,6 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public bool useGravity = true;
         public bool freezeRotation;
-        public bool isKinematic;
-        public float mass = 1f;
-        public float drag;
-        public float angularDrag = 0.05f;
 
         public Vector3 velocity
         {
@@ -83,19 +70,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 position
-        {
-            get { return transform.position; }
-            set { transform.position = value; }
-        }
-
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            float dt = mode == ForceMode.Force || mode == ForceMode.Acceleration ? Time.deltaTime : 1f;
-            float m = mode == ForceMode.Force || mode == ForceMode.Impulse ? mass : 1f;
-            velocity = _velocity + force * (dt / m);
-        }
-
         public void Sleep()
         {
             _velocity = Vector3.zero;
@@ -105,11 +79,9 @@ namespace UnityEngine
 
         public bool IsSleeping() { return _sleeping; }
 
-        public void WakeUp() { _sleeping = false; }
-
         internal void Roll(float deltaTime)
         {
-            if (_sleeping || isKinematic) return;
+            if (_sleeping) return;
             transform.position += _velocity * deltaTime;
             float speed = _velocity.magnitude - Physics.RollingFriction * deltaTime;
             if (speed <= 0f) Sleep();
@@ -120,119 +92,35 @@ namespace UnityEngine
     public class ConstantForce : Behaviour
     {
         public Vector3 force;
-        public Vector3 relativeForce;
         public Vector3 torque;
     }
 
-    public class PhysicMaterial : Object
-    {
-        public float bounciness;
-        public float dynamicFriction;
-        public float staticFriction;
-    }
-
-    public class Collider : Component
-    {
-        public bool enabled = true;
-        public bool isTrigger;
-        public PhysicMaterial material;
-        public PhysicMaterial sharedMaterial;
-        public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
-    }
-
-    public class SphereCollider : Collider
-    {
-        public float radius = 0.5f;
-    }
-
-    public class BoxCollider : Collider
-    {
-        public Vector3 size = Vector3.one;
-    }
-
-    public class MeshCollider : Collider { }
-
-    public class CapsuleCollider : Collider { }
-
-    public struct ContactPoint
-    {
-        public Vector3 point;
-        public Vector3 normal;
-    }
+    public class Collider : Component { }
 
     // What a collision message carries; a test sends it as physics would.
     public class Collision
     {
         public Collider collider;
-        public ContactPoint[] contacts = new ContactPoint[0];
-        public Vector3 relativeVelocity;
         public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
+    public class Material : Object { }
 
-    public class Material : Object
-    {
-        public Color color = Color.white;
-        public Texture mainTexture;
-        public Shader shader;
-
-        public Material() { }
-
-        public Material(Material source)
-        {
-            name = source.name;
-            color = source.color;
-            mainTexture = source.mainTexture;
-            shader = source.shader;
-        }
-
-        public Material(Shader shader) { this.shader = shader; }
-
-        public void SetColor(string property, Color value) { color = value; }
-
-        public Color GetColor(string property) { return color; }
-
-        public void SetFloat(string property, float value) { }
-
-        public void SetTexture(string property, Texture value) { mainTexture = value; }
-    }
-
-    public class Texture : Object
-    {
-        public int width;
-        public int height;
-    }
-
-    public class Texture2D : Texture
-    {
-        public Texture2D() { }
-
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
+    public class Texture : Object { }
 
     public class RenderTexture : Texture
     {
-        public RenderTexture() { }
+        private RenderTexture() { }
 
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+        public RenderTexture(int width, int height, int depth) { }
     }
 
-    public class Sprite : Object
-    {
-        public Texture2D texture;
-    }
+    public class Sprite : Object { }
 
     public class Renderer : Component
     {
         [SerializeField]
         private Material _sharedMaterial;
-        public bool enabled = true;
 
         public Material sharedMaterial
         {
@@ -250,31 +138,9 @@ namespace UnityEngine
             set { sharedMaterial = value; }
         }
 
-        public Material[] materials
-        {
-            get { return sharedMaterial == null ? new Material[0] : new[] { sharedMaterial }; }
-            set { sharedMaterial = value.Length > 0 ? value[0] : null; }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get { return materials; }
-            set { materials = value; }
-        }
     }
 
     public class MeshRenderer : Renderer { }
-
-    public class SkinnedMeshRenderer : Renderer { }
-
-    public class LineRenderer : Renderer { }
-
-    public class TrailRenderer : Renderer
-    {
-        public float time;
-
-        public void Clear() { }
-    }
 
     public class ParticleSystem : Component
     {
@@ -294,14 +160,6 @@ namespace UnityEngine
         private bool _emitting = true;
 
         public EmissionModule emission { get { return new EmissionModule(this); } }
-
-        public bool isPlaying { get; private set; }
-
-        public void Play() { isPlaying = true; }
-
-        public void Stop() { isPlaying = false; }
-
-        public void Clear() { }
     }
 
     public class Camera : Behaviour
@@ -309,8 +167,6 @@ namespace UnityEngine
         private static Camera _main;
 
         public float orthographicSize = 5f;
-        public bool orthographic = true;
-        public float fieldOfView = 60f;
         public RenderTexture targetTexture;
 
         public static Camera main
@@ -321,27 +177,11 @@ namespace UnityEngine
                 return _main;
             }
         }
-
-        public Vector3 ScreenToWorldPoint(Vector3 p)
-        {
-            float halfHeight = orthographicSize, halfWidth = orthographicSize * Screen.width / Screen.height;
-            return new Vector3(p.x / Screen.width * 2f * halfWidth - halfWidth, p.y / Screen.height * 2f * halfHeight - halfHeight, p.z)
-                   + transform.position;
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            Vector3 local = p - transform.position;
-            float halfHeight = orthographicSize, halfWidth = orthographicSize * Screen.width / Screen.height;
-            return new Vector3((local.x + halfWidth) / (2f * halfWidth) * Screen.width, (local.y + halfHeight) / (2f * halfHeight) * Screen.height, local.z);
-        }
     }
 
     public class Animator : Behaviour
     {
         private static readonly Dictionary<int, string> Hashes = new Dictionary<int, string>();
-
-        public float speed = 1f;
 
         public static int StringToHash(string name)
         {
@@ -362,22 +202,15 @@ namespace UnityEngine
 
         public void SetTrigger(int id) { SetTrigger(Name(id)); }
 
-        public void SetBool(string name, bool value) { Debug.Log("Animator " + Path + " SetBool " + name + " " + value); }
-
-        public void SetBool(int id, bool value) { SetBool(Name(id), value); }
+        public void SetBool(int id, bool value) { Debug.Log("Animator " + Path + " SetBool " + Name(id) + " " + value); }
     }
 
-    public class AudioClip : Object
-    {
-        public float length;
-    }
+    public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool loop;
-        public bool mute;
         public bool isPlaying { get; private set; }
 
         private string Name { get { return clip == null ? "nothing" : clip.name; } }

@@ -17,10 +17,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) { _listeners.Add(call); }
 
-        public void RemoveListener(UnityAction call) { _listeners.Remove(call); }
-
-        public void RemoveAllListeners() { _listeners.Clear(); }
-
         public void Invoke()
         {
             foreach (UnityAction call in _listeners.ToArray()) Engine.Guard(() => call());
@@ -32,10 +28,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { _listeners.Add(call); }
-
-        public void RemoveListener(UnityAction<T0> call) { _listeners.Remove(call); }
-
-        public void RemoveAllListeners() { _listeners.Clear(); }
 
         public void Invoke(T0 arg0)
         {
@@ -60,8 +52,6 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public Vector2 position;
-
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 
@@ -86,13 +76,9 @@ namespace UnityEngine.UI
     public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
-        public Material material;
-        public bool raycastTarget = true;
         protected bool useLegacyMeshGeneration { get; set; }
 
         protected virtual void OnPopulateMesh(VertexHelper toFill) { }
-
-        public virtual void SetAllDirty() { }
     }
 
     public class MaskableGraphic : Graphic { }
@@ -105,15 +91,11 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-
         public Sprite sprite;
-        public Type type;
         public float fillAmount = 1f;
 
         public void SetNativeSize() { }
@@ -124,19 +106,14 @@ namespace UnityEngine.UI
         public Texture texture;
     }
 
-    public class Selectable : MonoBehaviour
-    {
-        public bool interactable = true;
-    }
-
-    public class Button : Selectable
+    public class Button : MonoBehaviour
     {
         public class ButtonClickedEvent : UnityEvent { }
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 
-    public class Toggle : Selectable
+    public class Toggle : MonoBehaviour
     {
         public class ToggleEvent : UnityEvent<bool> { }
 
@@ -156,60 +133,21 @@ namespace UnityEngine.UI
         }
     }
 
-    public class InputField : Selectable
+    public class InputField : MonoBehaviour
     {
-        public class OnChangeEvent : UnityEvent<string> { }
-
-        [SerializeField]
-        private string _text = "";
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public OnChangeEvent onEndEdit = new OnChangeEvent();
-
-        public string text
-        {
-            get { return _text; }
-            set
-            {
-                if (_text == (value ?? "")) return;
-                _text = value ?? "";
-                onValueChanged.Invoke(_text);
-            }
-        }
+        public string text = "";
     }
 
-    public class Slider : Selectable
+    public class Slider : MonoBehaviour
     {
-        public class SliderEvent : UnityEvent<float> { }
-
-        [SerializeField]
-        private float _value;
-        public float minValue;
-        public float maxValue = 1f;
-        public SliderEvent onValueChanged = new SliderEvent();
-
-        public float value
-        {
-            get { return _value; }
-            set
-            {
-                float clamped = Mathf.Clamp(value, minValue, maxValue);
-                if (_value == clamped) return;
-                _value = clamped;
-                onValueChanged.Invoke(clamped);
-            }
-        }
+        public float value;
     }
 
-    public class Dropdown : Selectable
-    {
-        public int value;
-    }
+    public class Dropdown : MonoBehaviour { }
 
     public class ScrollRect : MonoBehaviour
     {
-        public RectTransform content;
         public float horizontalNormalizedPosition;
-        public float verticalNormalizedPosition;
     }
 
     public class Canvas : Behaviour
@@ -220,6 +158,4 @@ namespace UnityEngine.UI
     public class CanvasScaler : Behaviour { }
 
     public class GraphicRaycaster : Behaviour { }
-
-    public class ToggleGroup : Behaviour { }
 }

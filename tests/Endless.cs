@@ -40,7 +40,7 @@ public static class Endless
     public static void Land()
     {
         GameObject desk = new GameObject("Desk") { layer = 8 };
-        Player.Send(Marble.GameObject, "OnCollisionEnter", new Collision { collider = desk.AddComponent<BoxCollider>() });
+        Player.Send(Marble.GameObject, "OnCollisionEnter", new Collision { collider = desk.AddComponent<Collider>() });
         Player.Wait(1.6f);
     }
 
@@ -49,18 +49,18 @@ public static class Endless
         Player.Press(GameUI + "GoButton/GoButton");
         Player.Release(GameUI + "GoButton/GoButton");
         foreach (GameObject other in touched)
-            Player.Send(Marble.GameObject, "OnTriggerEnter", other.GetComponent<BoxCollider>());
+            Player.Send(Marble.GameObject, "OnTriggerEnter", other.GetComponent<Collider>());
         Player.Wait(3f);
     }
 
     public static void Hit(GameObject other)
     {
-        Player.Send(Marble.GameObject, "OnCollisionEnter", new Collision { collider = other.GetComponent<BoxCollider>() });
+        Player.Send(Marble.GameObject, "OnCollisionEnter", new Collision { collider = other.GetComponent<Collider>() });
     }
 
     public static void Enter(GameObject other)
     {
-        Player.Send(Marble.GameObject, "OnTriggerEnter", other.GetComponent<BoxCollider>());
+        Player.Send(Marble.GameObject, "OnTriggerEnter", other.GetComponent<Collider>());
     }
 
     public static GameObject[] Triggers { get { return Game.AllTriggers.Keys.ToArray(); } }

@@ -184,7 +184,7 @@ public class EndlessTests
         Endless.Enter(bubble);
         Assert.True(Endless.Marble.GameObject.GetComponent<Rigidbody>().IsSleeping());
         Assert.Equal(bubble.transform.position.x, Endless.Marble.GameObject.transform.position.x, 3);
-        Player.Send(Endless.Marble.GameObject, "OnTriggerExit", bubble.GetComponent<BoxCollider>());
+        Player.Send(Endless.Marble.GameObject, "OnTriggerExit", bubble.GetComponent<Collider>());
         Assert.Empty(Endless.Game.AllObstacles);
 
         GameObject box = StartWithObstacles(1, 5)[0];

@@ -87,14 +87,14 @@ public class FrameworkTests
         screens.Show(UIView.StartView);
         screens.Show(Pooled, false, true, true);
         GameObject pooled = Player.Find("@ViewCanvas/Pooled(Clone)");
-        Assert.Equal(0, pooled.transform.GetSiblingIndex());
+        Assert.Same(pooled.transform, pooled.transform.parent.GetChild(0));
         screens.CloseCurTopUI();
         Player.RunFrame();
         Assert.False(pooled.activeSelf);
         Assert.True(pooled != null);
         screens.Show(Pooled);
         Assert.Same(pooled, GameObject.Find("@ViewCanvas").GetComponentsInChildren<CountingView>().Single().gameObject);
-        Assert.Equal(pooled.transform.parent.childCount - 1, pooled.transform.GetSiblingIndex());
+        Assert.Same(pooled.transform, pooled.transform.parent.GetChild(pooled.transform.parent.childCount - 1));
     }
 
     [Fact]
@@ -167,7 +167,6 @@ public class FrameworkTests
         Text text = widget.AddComponent<Text>();
         InputField input = widget.AddComponent<InputField>();
         Slider slider = widget.AddComponent<Slider>();
-        slider.maxValue = 100f;
         Image image = widget.AddComponent<Image>();
         number.AddBinder(new TextBinder(text));
         number.AddBinder(new InputFieldBinder(input));

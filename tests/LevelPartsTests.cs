@@ -27,9 +27,9 @@ public class LevelPartsTests
         Levels.OpenPages(5);
         Levels.Start(2);
         Transform level = Game.Instance._Triggers[0].GameObjectInst.transform.parent.parent;
-        float before = level.Find("Spinner").eulerAngles.y;
+        Vector3 before = level.Find("Spinner").rotation * Vector3.forward;
         Player.Wait(1f);
-        Assert.InRange((level.Find("Spinner").eulerAngles.y - before + 360f) % 360f, 85f, 95f);
+        Assert.InRange(Vector3.Angle(before, level.Find("Spinner").rotation * Vector3.forward), 85f, 95f);
         float x = level.Find("Slider").position.x;
         Assert.InRange(x, 1f - 0.05f, 2f + 0.05f);
         Assert.True(x < 1.9f);
@@ -43,17 +43,17 @@ public class LevelPartsTests
         Levels.Start(2);
         GameObject zone = new GameObject("Wind") { tag = "ConstantForce" };
         zone.AddComponent<ConstantForceInfo>().Force = new Vector3(1f, 0f, 0f);
-        Player.Send(Levels.Marble.GameObject, "OnTriggerEnter", zone.AddComponent<BoxCollider>());
+        Player.Send(Levels.Marble.GameObject, "OnTriggerEnter", zone.AddComponent<Collider>());
         ConstantForce force = Levels.Marble.GameObject.GetComponent<ConstantForce>();
         Assert.Equal(new Vector3(1f, 0f, 0f), force.force);
-        Player.Send(Levels.Marble.GameObject, "OnTriggerExit", zone.GetComponent<BoxCollider>());
+        Player.Send(Levels.Marble.GameObject, "OnTriggerExit", zone.GetComponent<Collider>());
         Assert.Equal(Vector3.zero, force.force);
 
         Rigidbody body = Levels.Marble.GameObject.GetComponent<Rigidbody>();
         body.velocity = new Vector3(0f, 0f, 3f);
         GameObject booster = new GameObject("Booster") { tag = "Acceleratedbstacle" };
         booster.AddComponent<Acceleratedbstacle>().AddSpeed = 2f;
-        Player.Send(Levels.Marble.GameObject, "OnCollisionEnter", new Collision { collider = booster.AddComponent<BoxCollider>() });
+        Player.Send(Levels.Marble.GameObject, "OnCollisionEnter", new Collision { collider = booster.AddComponent<Collider>() });
         Assert.InRange(body.velocity.z, 4.5f, 5f);
     }
 
@@ -64,7 +64,7 @@ public class LevelPartsTests
         Levels.OpenPages(5);
         Levels.Start(2);
         Hoodle other = Game.Instance._Triggers[0].GameObjectInst.transform.parent.parent.Find("Hoodles/Red").GetComponent<Hoodle>();
-        Player.Send(other.gameObject, "OnTriggerEnter", Game.Instance._Triggers[1].GameObjectInst.GetComponent<BoxCollider>());
+        Player.Send(other.gameObject, "OnTriggerEnter", Game.Instance._Triggers[1].GameObjectInst.GetComponent<Collider>());
         Levels.Shoot(0);
         Assert.True(Scene.Active(Levels.End + "Win"));
         Part("Hoodles").GetComponent<InspectorList>().LevelList.Clear();
@@ -79,7 +79,7 @@ public class LevelPartsTests
         Levels.OpenPages(5);
         Levels.Start(2);
         Trigger tile = Game.Instance._Triggers[0];
-        Player.Send(Levels.Marble.GameObject, "OnTriggerEnter", tile.GameObjectInst.GetComponent<BoxCollider>());
+        Player.Send(Levels.Marble.GameObject, "OnTriggerEnter", tile.GameObjectInst.GetComponent<Collider>());
         Assert.Equal("Red_TouchMaterial", tile.MeshRenderer.sharedMaterial.name);
         Assert.Equal(tile.GameObjectInst.transform, tile.TouchEffect.transform.parent);
         Levels.Shoot();

@@ -60,7 +60,7 @@ public static class Levels
     public static void Land()
     {
         GameObject desk = new GameObject("Desk") { layer = 8 };
-        Player.Send(Marble.GameObject, "OnCollisionEnter", new Collision { collider = desk.AddComponent<BoxCollider>() });
+        Player.Send(Marble.GameObject, "OnCollisionEnter", new Collision { collider = desk.AddComponent<Collider>() });
         Player.Wait(0.2f);
     }
 
@@ -73,7 +73,7 @@ public static class Levels
         foreach (int i in tiles)
         {
             GameObject tile = Game.Instance._Triggers[i].GameObjectInst;
-            Player.Send(Marble.GameObject, "OnTriggerEnter", tile.GetComponent<BoxCollider>());
+            Player.Send(Marble.GameObject, "OnTriggerEnter", tile.GetComponent<Collider>());
         }
         Player.Wait(8f);
     }

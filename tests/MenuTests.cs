@@ -68,7 +68,7 @@ public class MenuTests
         for (int i = 0; i < 6; i++) PlayerSys.Instance.SetRewardIsGotten(i);
         Scene.ToMenu();
         Assert.False(Scene.Active(Menu + "ViewOK_Button/Font"));
-        Assert.True(Player.Find("Start(Clone)").GetComponent<Start>().IsInvoking("RefreshView"));
+        Assert.True(Player.IsInvoking(Player.Find("Start(Clone)").GetComponent<Start>(), "RefreshView"));
         PlayerSys.Instance.SetLastRefreshTime(0);
     }
 }
