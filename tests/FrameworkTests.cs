@@ -285,10 +285,15 @@ public class FrameworkTests
     public void ObjectPathsAreAbsoluteOrRelative()
     {
         Scene.Boot();
-        GameObject c = Player.Find("Global/Canvas/Title/Money/Number");
-        GameObject canvas = Player.Find("Global/Canvas");
-        Assert.Equal("/Global/Canvas/Title/Money/Number", ObjectHelp.GetGameObjectPath(c));
-        Assert.Equal("Title/Money/Number", ObjectHelp.GetGameObjectPath(c, canvas));
+        GameObject a = new GameObject("A");
+        GameObject b = new GameObject("B");
+        GameObject c = new GameObject("C");
+        b.transform.SetParent(a.transform);
+        c.transform.SetParent(b.transform);
+        Assert.Equal("/A/B/C", ObjectHelp.GetGameObjectPath(c));
+        Assert.Equal("B/C", ObjectHelp.GetGameObjectPath(c, a));
+        Assert.Equal("/A", ObjectHelp.GetGameObjectPath(a));
+        Object.Destroy(a);
     }
 
     [Fact]
