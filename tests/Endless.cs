@@ -39,8 +39,7 @@ public static class Endless
     // The marble lands on the desk (layer 8) and the round ends, as physics would tell it.
     public static void Land()
     {
-        GameObject desk = new GameObject("Desk") { layer = 8 };
-        Player.Send(Marble.GameObject, "OnCollisionEnter", new Collision { collider = desk.AddComponent<Collider>() });
+        Scene.Land(Marble.GameObject);
         Player.Wait(1.6f);
     }
 

@@ -59,8 +59,7 @@ public static class Levels
     // The marble lands on the desk (layer 8) and settles, as physics would tell it.
     public static void Land()
     {
-        GameObject desk = new GameObject("Desk") { layer = 8 };
-        Player.Send(Marble.GameObject, "OnCollisionEnter", new Collision { collider = desk.AddComponent<Collider>() });
+        Scene.Land(Marble.GameObject);
         Player.Wait(0.2f);
     }
 

@@ -42,6 +42,14 @@ public static class Scene
         Player.NewLog();
     }
 
+    // The marble touches the desk, which is on layer 8, as physics would tell it.
+    public static void Land(GameObject marble)
+    {
+        GameObject desk = new GameObject("Desk") { layer = 8 };
+        Player.Send(marble, "OnCollisionEnter", new Collision { collider = desk.AddComponent<Collider>() });
+        UnityEngine.Object.Destroy(desk);
+    }
+
     public static void SetGold(int gold)
     {
         PlayerSys.Instance.ChangeGold(gold - PlayerSys.Instance.GetAllGold());
