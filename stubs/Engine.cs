@@ -207,7 +207,7 @@ namespace UnityEngine
             }
             // Listeners added at run time are not serialized, so a copy's events start empty.
             if (value is UnityEngine.Events.UnityEvent || IsGenericEvent(value)) return Activator.CreateInstance(value.GetType());
-            if (value != null && value.GetType().IsClass && value.GetType().IsSerializable && value.GetType().Assembly != typeof(object).Assembly)
+            if (value != null && value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute), false) && value.GetType().Assembly != typeof(object).Assembly)
                 return MemberwiseCopy.Invoke(value, null);
             return value;
         }
