@@ -24,7 +24,9 @@ public class ShopTests
         ArchiveManager.Instance.GetArchiveData(0).UnLockMainHoodles = Utility.AddBinary(0, 1);
         PlayerSys.Instance.SetNowMainHoodleId(1);
         Scene.SetGold(250);
+        Player.NewLog();
         OpenSkins();
+        Assert.Contains(Player.NewLog(), l => l.StartsWith("Achievement ACHIEVEMENT_ID_1 +"));
         Assert.Equal("200", Scene.Text(Cards + "SkinCard(Clone)[1]/default/Money/Number"));
         Player.Tap(Cards + "SkinCard(Clone)[1]/default");
         Assert.Equal("Ruby", Scene.Text(Card + "Name"));
