@@ -71,29 +71,32 @@ namespace UnityStandIn
 
         public static void Press(string path)
         {
-            foreach (EventTrigger t in Need(path).GetComponents<EventTrigger>()) Engine.Guard(() => t.OnPointerDown(Pointer()));
+            Down(Need(path));
             RunFrame();
         }
 
         public static void Release(string path)
         {
-            GameObject go = Need(path);
-            foreach (EventTrigger t in go.GetComponents<EventTrigger>()) Engine.Guard(() => t.OnPointerUp(Pointer()));
-            Click(go);
+            UpAndClick(Need(path));
             RunFrame();
         }
 
         public static void Tap(string path)
         {
             GameObject go = Need(path);
-            foreach (EventTrigger t in go.GetComponents<EventTrigger>()) Engine.Guard(() => t.OnPointerDown(Pointer()));
-            foreach (EventTrigger t in go.GetComponents<EventTrigger>()) Engine.Guard(() => t.OnPointerUp(Pointer()));
-            Click(go);
+            Down(go);
+            UpAndClick(go);
             RunFrame();
         }
 
-        private static void Click(GameObject go)
+        private static void Down(GameObject go)
         {
+            foreach (EventTrigger t in go.GetComponents<EventTrigger>()) Engine.Guard(() => t.OnPointerDown(Pointer()));
+        }
+
+        private static void UpAndClick(GameObject go)
+        {
+            foreach (EventTrigger t in go.GetComponents<EventTrigger>()) Engine.Guard(() => t.OnPointerUp(Pointer()));
             foreach (EventTrigger t in go.GetComponents<EventTrigger>()) Engine.Guard(() => t.OnPointerClick(Pointer()));
             foreach (Button b in go.GetComponents<Button>()) b.onClick.Invoke();
             foreach (Toggle t in go.GetComponents<Toggle>()) t.isOn = !t.isOn;
@@ -157,8 +160,6 @@ namespace UnityStandIn
             Engine.Broadcast("OnApplicationQuit");
             Ended = true;
         }
-
-        internal static void EndFromQuit() { Quit(); }
 
         public static string PathOf(GameObject go)
         {

@@ -104,7 +104,7 @@ namespace UnityEngine
         public static void Quit()
         {
             Debug.Log("Application.Quit");
-            UnityStandIn.Player.EndFromQuit();
+            UnityStandIn.Player.Quit();
         }
     }
 
