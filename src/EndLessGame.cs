@@ -997,6 +997,12 @@ public class EndLessGame : UIPanelBehaviour
         if (_CoinRollTack != null)
             if (_CoinRollTack.Running)
                 _CoinRollTack.Stop();
+        if (ScoreRollingTask != null)
+            if (ScoreRollingTask.Running)
+                ScoreRollingTask.Stop();
+        if (RollingTask != null)
+            if (RollingTask.Running)
+                RollingTask.Stop();
         if (_EndPanel.activeSelf)
             UnityAdsManager.Instance.EndlessReliveEvent -= OnVideoReliveCallBack;
         EndlessMainHoodle.RefreshHP -= RefreshHP;

@@ -18,7 +18,7 @@ public class BootTests
     [Fact]
     public void LevelPagesOpenFromTheMenuAndBackReturns()
     {
-        Scene.Boot();
+        Scene.ToMenu();
         Player.Tap("Start(Clone)/Canvas/Level_Button/Button");
         Assert.NotNull(Player.Find("Ready(Clone)/Canvas/List/Viewport/Content/Page(Clone)/Levels/0/DefLevel/Yew"));
         Assert.Null(Player.Find("Start(Clone)"));

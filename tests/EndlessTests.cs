@@ -262,6 +262,22 @@ public class EndlessTests
     }
 
     [Fact]
+    public void AGameLeftWhileItsNumbersRollLeavesThemBehind()
+    {
+        Endless.Start();
+        Endless.Marble.ChangeHP(-15);
+        Endless.Enter(Endless.Triggers[0]);
+        Endless.Game.AddScore(30);
+        Player.Wait(0.5f);
+        Player.Tap(Endless.GameUI + "Menu/HomeButton");
+        Player.Tap(Endless.UI + "GiveUp/GiveUp/Yes");
+        Endless.Start();
+        Player.Wait(4f);
+        Assert.Equal("0", Scene.Text(Endless.GameUI + "Score/Num"));
+        Assert.Equal("20", Scene.Text(Endless.GameUI + "Life/Num"));
+    }
+
+    [Fact]
     public void AgainAsksForTenEnergyAndGiveUpGoesHome()
     {
         Endless.Start();

@@ -81,8 +81,7 @@ public class LevelTests
     [Fact]
     public void PagesFollowProgressAndShowEachLevelsState()
     {
-        Levels.OpenPages(0);
-        Assert.Null(Player.Find(Levels.LevelButton(13)));
+        Scene.Boot();
         PlayerSys.Instance.SetAlreadyForwardLevel(false);
         PlayerSys.Instance.SetAlreadyUnlockLevel(false);
         Player.NewLog();

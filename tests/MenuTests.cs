@@ -48,8 +48,8 @@ public class MenuTests
     [Fact]
     public void NewMarkFollowsUnseenSkins()
     {
-        Scene.ToMenu();
-        foreach (int id in Enumerable.Range(1, 5)) PlayerSys.Instance.DeleteNewMainHoodle(id);
+        Scene.Boot();
+        ArchiveManager.Instance.GetArchiveData(0).NewMainHoodles.Clear();
         Scene.ToMenu();
         Assert.False(Scene.Active(Menu + "New"));
         PlayerSys.Instance.AddNewMainHoodle(3);

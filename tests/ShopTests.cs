@@ -60,6 +60,7 @@ public class ShopTests
     public void AnOwnedSkinIsEquippedAndItsNewMarkCleared()
     {
         Scene.Boot();
+        ArchiveManager.Instance.GetArchiveData(0).NewMainHoodles.Clear();
         PlayerSys.Instance.UnLockMainHoodle(3);
         PlayerSys.Instance.AddNewMainHoodle(3);
         PlayerSys.Instance.SetNowMainHoodleId(1);
