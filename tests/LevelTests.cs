@@ -189,6 +189,23 @@ public class LevelTests
     }
 
     [Fact]
+    public void NextAfterAFirstClearAsksForTheNewLevelsEnergy()
+    {
+        Levels.OpenPages(1);
+        Scene.SetEnergy(10);
+        Levels.Start(2);
+        Levels.Shoot(0, 1);
+        Player.Tap(Levels.End + "Win/NextButton");
+        Player.Wait(1f);
+        Assert.False(Scene.Active(Prompt));
+        Player.Wait(2f);
+        Assert.Equal("Ready", UIPanelManager.GetNowPanelName());
+        Assert.Equal("-2", Scene.Text(Prompt + "EnergyStart/ReduceNum"));
+        Assert.Equal(3, Global.Instance.NowChoiceLevel);
+        Player.Tap(Prompt + "Mask");
+    }
+
+    [Fact]
     public void ABossLevelWonAsksForARating()
     {
         Levels.OpenPages(12);
