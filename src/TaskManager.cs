@@ -1,6 +1,7 @@
 /*
  * Runs the coroutines behind Task on a MonoBehaviour of its own, with pause, unpause and stop, and
- * reports when each one finishes and whether it was stopped by hand.
+ * reports when each one finishes and whether it was stopped by hand. A started task takes its
+ * first step on the next frame.
  */
 using System.Collections;
 using UnityEngine;
@@ -49,6 +50,7 @@ public class TaskManager : MonoBehaviour
 
         private IEnumerator CallWrapper()
         {
+            yield return null;
             while (_Running)
             {
                 if (_Paused)

@@ -22,6 +22,19 @@ public class EnergyTests
     }
 
     [Fact]
+    public void AScreenOpenedAfterTimeAwayShowsTheRefilledEnergyInItsTitle()
+    {
+        Scene.ToMenu();
+        Scene.SetEnergy(10);
+        SpentMinutesAgo(7);
+        Player.Tap("Start(Clone)/Canvas/Level_Button/Button");
+        Player.RunFrame();
+        Assert.Equal(13, PlayerSys.Instance.GetEnergy());
+        Assert.Equal("13", Scene.Text("Global/Canvas/Title/Energy/Number"));
+        Player.Tap("Ready(Clone)/Canvas/Back");
+    }
+
+    [Fact]
     public void RefillStopsAtTwentyAndGainsStopAtNinetyNine()
     {
         Scene.ToMenu();

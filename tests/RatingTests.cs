@@ -19,6 +19,7 @@ public class RatingTests
             if (i != skin) PlayerSys.Instance.SetRewardIsGotten(i);
         Player.Tap("Start(Clone)/Canvas/ViewOK_Button/Image");
         Player.Tap("Activity(Clone)/Canvas/Root/Activity/ActivityButton");
+        Player.RunFrame();
         Assert.True(Scene.Active(Prompt));
         Player.Tap(Prompt + "/Evaluate/NoButton");
         Assert.False(Scene.Active(Prompt));

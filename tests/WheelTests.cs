@@ -89,6 +89,7 @@ public class WheelTests
         RandomLibraryDefine last = Slot(5);
         Global.Instance.ShowEvaluatePanel(Global.EvaluateType.Invalid);
         Player.Tap(Root + "Activity/ActivityButton");
+        Player.RunFrame();
         Assert.All(PlayerSys.Instance.GetRewards(), r => Assert.Equal(-1, r));
         if (last.Type == RewardType.Gold) Assert.Equal(last.SkinIdOrNum, PlayerSys.Instance.GetAllGold());
         if (last.Type == RewardType.EnergyLib) Assert.Equal(20 + last.SkinIdOrNum, PlayerSys.Instance.GetEnergy());
@@ -116,6 +117,7 @@ public class WheelTests
         int amount = Slot(gold).SkinIdOrNum;
         Scene.SetGold(0);
         Player.Tap(Root + "Activity/ActivityButton");
+        Player.RunFrame();
         Assert.Equal(amount, PlayerSys.Instance.GetAllGold());
         Assert.Equal(amount.ToString(), Scene.Text(Eject + "Card/Number"));
         Player.Tap(Eject + "PlayVideo/PlayButton");
@@ -138,6 +140,7 @@ public class WheelTests
         int amount = Slot(energy).SkinIdOrNum;
         Scene.SetEnergy(20);
         Player.Tap(Root + "Activity/ActivityButton");
+        Player.RunFrame();
         Assert.Equal(20 + amount, PlayerSys.Instance.GetEnergy());
         Player.Tap(Eject + "PlayVideo/PlayButton");
         Player.Wait(1f);
@@ -157,6 +160,7 @@ public class WheelTests
         PlayerSys.Instance.UnLockMainHoodle(id);
         OpenWheel(false);
         Player.Tap(Root + "Activity/ActivityButton");
+        Player.RunFrame();
         Assert.Contains("Global/Canvas/Dialog/Text: You already own this marble.", Player.Screen());
         Player.Tap(Eject + "Close");
     }
