@@ -116,6 +116,7 @@ public class Activity : UIPanelBehaviour
 
     private void Refresh()
     {
+        RefreshButton();
         List<int> rewards = PlayerSys.Instance.GetRewards();
         for (int i = 0; i < rewards.Count; i++)
         {
@@ -131,7 +132,6 @@ public class Activity : UIPanelBehaviour
             }
             _LightList[i].SetActive(false);
         }
-        RefreshButton();
     }
 
     private IEnumerator RefreshTime()

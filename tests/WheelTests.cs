@@ -99,6 +99,22 @@ public class WheelTests
         Assert.Equal(next + ":00", Scene.Text("Global/Canvas/Prompt/Time"));
     }
 
+    [Fact]
+    public void AWheelOpenedAfterARerollShowsTheSlotsItHolds()
+    {
+        OpenWheel();
+        PlayerSys.Instance.SetRewardIsGotten(0);
+        Player.Tap(Root + "Back");
+        PlayerSys.Instance.SetLastRefreshTime(0);
+        Player.Tap("Start(Clone)/Canvas/ViewOK_Button/Image");
+        Assert.True(Scene.Active(Root + "Play/PLayButton"));
+        for (int i = 0; i < 6; i++)
+        {
+            Assert.True(Scene.Active(Root + "Icon/" + i));
+            if (Slot(i).Type != RewardType.Skin) Assert.Equal(Slot(i).SkinIdOrNum.ToString(), Scene.Text(Root + "Icon/" + i + "/Text"));
+        }
+    }
+
     private static void OnRoll()
     {
         UnityAdsManager.Instance.ShowActivityAd();
