@@ -978,6 +978,7 @@ public class EndLessGame : UIPanelBehaviour
         AllEmptyLattice.Clear();
         AllTriggers.Clear();
         AllObstacles.Clear();
+        NumByObstacleType.Clear();
         AllItems.Clear();
         PerspectiveDictionary.Clear();
         _PowerSlider.fillAmount = 0f;

@@ -159,6 +159,16 @@ public class EndlessTests
     }
 
     [Fact]
+    public void AGameLeftWithABlackHolePairLeavesNoneCountedForTheNext()
+    {
+        StartWithObstacles(2, 3);
+        Player.Tap(Endless.GameUI + "Menu/HomeButton");
+        Player.Tap(Endless.UI + "GiveUp/GiveUp/Yes");
+        Endless.Start();
+        Assert.Empty(Endless.Game.NumByObstacleType);
+    }
+
+    [Fact]
     public void ObstaclesBreakAfterTheirHitsAndABoosterSpeedsTheMarble()
     {
         GameObject[] obstacles = StartWithObstacles(1, 1);
