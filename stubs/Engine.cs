@@ -53,6 +53,7 @@ namespace UnityEngine
         {
             GameObject child = new GameObject(name, true, false);
             child.inScene = parent.gameObject.inScene;
+            child.source = parent.gameObject.source?.transform.Find(name).gameObject;
             child.transform.SetParent(parent, false);
             return child.transform;
         }
@@ -159,6 +160,7 @@ namespace UnityEngine
             }
             map[source] = copy;
             map[source.transform] = copy.transform;
+            if (source.placeholder) copy.source = source;
             copy.tag = source.tag;
             copy.layer = source.layer;
             if (!source.activeSelf) copy.SetActive(false);

@@ -79,6 +79,10 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool placeholder;
+        // For a copy of a placeholder, the same part of the original: a part the copy makes lazily
+        // points there too, and a renderer's blank material is taken from there, as Unity copies
+        // the reference, so copies of one prefab share its material.
+        internal GameObject source;
         internal bool inScene;
         private bool _activeSelf = true;
         private readonly Transform _transform;

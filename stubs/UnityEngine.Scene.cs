@@ -126,7 +126,8 @@ namespace UnityEngine
         {
             get
             {
-                if (_sharedMaterial == null && gameObject.placeholder) _sharedMaterial = new Material { name = "Blank" };
+                if (_sharedMaterial == null && gameObject.placeholder)
+                    _sharedMaterial = gameObject.source != null ? ((Renderer)gameObject.source.GetComponent(GetType())).sharedMaterial : new Material { name = "Blank" };
                 return _sharedMaterial;
             }
             set { _sharedMaterial = value; }

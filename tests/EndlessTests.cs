@@ -89,6 +89,32 @@ public class EndlessTests
     }
 
     [Fact]
+    public void MoreThanThreeTriggersOfOneKindHitTogetherGiveALifeMore()
+    {
+        Scene.Boot();
+        EndLessCreateRuleDefine rule = GlobalConfig.GetProtoEndlessCreateRuleByLevel(1);
+        List<int> saved = rule.Trigger.ToList();
+        int savedNum = rule.TriggerNum;
+        rule.Trigger.Clear();
+        rule.Trigger.Add(1);
+        rule.TriggerNum = 4;
+        try
+        {
+            Endless.Start();
+        }
+        finally
+        {
+            rule.Trigger.Clear();
+            rule.Trigger.AddRange(saved);
+            rule.TriggerNum = savedNum;
+        }
+        Endless.Marble.ChangeHP(-10);
+        Endless.Shoot(Endless.Triggers);
+        Player.Wait(2f);
+        Assert.Equal(10 + 4 * GlobalConfig.GetProtoEndLessTriggerById(1).LifeReward + 1, Endless.Marble.NowLife);
+    }
+
+    [Fact]
     public void SpeedLifeClearAndPerspectiveItemsActOnContact()
     {
         Endless.Start();
