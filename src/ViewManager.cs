@@ -121,11 +121,6 @@ public class ViewManager : MonoSingleton<ViewManager> {
         }
 
 
-        if (_Stack.Count > 1)
-        {
-            _Stack[1].Show(isPlayShowTween);
-        }
-
         // Looks up the screen by id anywhere in the stack, not only at the top.
         UIBehaviour top = GetUI(id);
 
@@ -134,6 +129,11 @@ public class ViewManager : MonoSingleton<ViewManager> {
             Debug.Log ("There is no Active Widget by this Id");
 			return;
         } 
+
+        if (_Stack.Count > 1)
+        {
+            _Stack[1].Show(isPlayShowTween);
+        }
         
         top.Hide(true);
 
@@ -255,6 +255,7 @@ public class ViewManager : MonoSingleton<ViewManager> {
             Destroy(_PooledUIList[i].gameObject);
         }
 
+        _PooledUIList.Clear();
         _Stack.Clear();
     }
 

@@ -98,6 +98,35 @@ public class FrameworkTests
     }
 
     [Fact]
+    public void ClosingAnIdThatIsNotShownChangesNothing()
+    {
+        ViewManager screens = Screens();
+        screens.Show(Pooled);
+        GameObject pooled = Screen("Pooled");
+        screens.Show(UIView.StartView, true);
+        screens.Close(Other);
+        Player.RunFrame();
+        Assert.False(pooled.activeSelf);
+        Assert.True(Screen("StartView").activeSelf);
+    }
+
+    [Fact]
+    public void APooledScreenIsBuiltOnceAgainAfterClearStack()
+    {
+        ViewManager screens = Screens();
+        screens.Show(Pooled);
+        screens.ClearStack();
+        Player.RunFrame();
+        for (int i = 0; i < 3; i++)
+        {
+            screens.Show(Pooled);
+            if (i < 2) screens.CloseCurTopUI();
+        }
+        Player.RunFrame();
+        Assert.Single(GameObject.Find("@ViewCanvas").GetComponentsInChildren<CountingView>(true));
+    }
+
+    [Fact]
     public void AScreenWithAHideTweenIsDestroyedWhenTheTweenEnds()
     {
         ViewManager screens = Screens();
