@@ -18,26 +18,32 @@ public class EndlessTests
         return Endless.Game.GetComponentsInChildren<EndlessItem>().Last().gameObject;
     }
 
-    // Round 1 places the given obstacles, the way its rule says.
-    private static GameObject[] StartWithObstacles(int count, params int[] ids)
+    // Round 1 places the given triggers or obstacles, the way its rule says.
+    private static void StartWithRoundOne(bool triggers, int count, params int[] ids)
     {
         Scene.Boot();
         EndLessCreateRuleDefine rule = GlobalConfig.GetProtoEndlessCreateRuleByLevel(1);
-        List<int> saved = rule.Obstacle.ToList();
-        int savedNum = rule.ObstacleNum;
-        rule.Obstacle.Clear();
-        rule.Obstacle.AddRange(ids);
-        rule.ObstacleNum = count;
+        List<int> list = triggers ? rule.Trigger : rule.Obstacle;
+        List<int> saved = list.ToList();
+        int savedNum = triggers ? rule.TriggerNum : rule.ObstacleNum;
+        list.Clear();
+        list.AddRange(ids);
+        if (triggers) rule.TriggerNum = count; else rule.ObstacleNum = count;
         try
         {
             Endless.Start();
         }
         finally
         {
-            rule.Obstacle.Clear();
-            rule.Obstacle.AddRange(saved);
-            rule.ObstacleNum = savedNum;
+            list.Clear();
+            list.AddRange(saved);
+            if (triggers) rule.TriggerNum = savedNum; else rule.ObstacleNum = savedNum;
         }
+    }
+
+    private static GameObject[] StartWithObstacles(int count, params int[] ids)
+    {
+        StartWithRoundOne(false, count, ids);
         return Endless.Game.AllObstacles.Keys.ToArray();
     }
 
@@ -91,23 +97,7 @@ public class EndlessTests
     [Fact]
     public void MoreThanThreeTriggersOfOneKindHitTogetherGiveALifeMore()
     {
-        Scene.Boot();
-        EndLessCreateRuleDefine rule = GlobalConfig.GetProtoEndlessCreateRuleByLevel(1);
-        List<int> saved = rule.Trigger.ToList();
-        int savedNum = rule.TriggerNum;
-        rule.Trigger.Clear();
-        rule.Trigger.Add(1);
-        rule.TriggerNum = 4;
-        try
-        {
-            Endless.Start();
-        }
-        finally
-        {
-            rule.Trigger.Clear();
-            rule.Trigger.AddRange(saved);
-            rule.TriggerNum = savedNum;
-        }
+        StartWithRoundOne(true, 4, 1);
         Endless.Marble.ChangeHP(-10);
         Endless.Shoot(Endless.Triggers);
         Player.Wait(2f);
