@@ -53,7 +53,6 @@ namespace UnityEngine
         {
             GameObject child = new GameObject(name, true, false);
             child.inScene = parent.gameObject.inScene;
-            child.source = parent.gameObject.source?.transform.Find(name).gameObject;
             child.transform.SetParent(parent, false);
             return child.transform;
         }

@@ -79,9 +79,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool placeholder;
-        // For a copy of a placeholder, the same part of the original: a part the copy makes lazily
-        // points there too, and a renderer's blank material is taken from there, as Unity copies
-        // the reference, so copies of one prefab share its material.
+        // For a copy of a placeholder, the object it was copied from.
         internal GameObject source;
         internal bool inScene;
         private bool _activeSelf = true;
@@ -121,6 +119,14 @@ namespace UnityEngine
         }
 
         public bool CompareTag(string tag) { return this.tag == tag; }
+
+        // The part of the original that a placeholder copy stands for, also where the copy made the
+        // part lazily (found then by its path below the nearest copied ancestor); null for no copy.
+        internal GameObject Original()
+        {
+            if (source != null || !placeholder || transform.parent == null) return source;
+            return transform.parent.gameObject.Original()?.transform.Find(name)?.gameObject;
+        }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 

@@ -127,7 +127,11 @@ namespace UnityEngine
             get
             {
                 if (_sharedMaterial == null && gameObject.placeholder)
-                    _sharedMaterial = gameObject.source != null ? ((Renderer)gameObject.source.GetComponent(GetType())).sharedMaterial : new Material { name = "Blank" };
+                {
+                    // Copies of one placeholder share its material, as Unity copies the reference.
+                    GameObject original = gameObject.Original();
+                    _sharedMaterial = original != null ? ((Renderer)original.GetComponent(GetType())).sharedMaterial : new Material { name = "Blank" };
+                }
                 return _sharedMaterial;
             }
             set { _sharedMaterial = value; }
