@@ -98,8 +98,8 @@ public class DataContext : MonoBehaviour
 
 	/// <summary>
 	/// This switch changes some probe results. ScrollRect gets Bind_List though probing gave
-	/// Bind_None. Toggle only gets TwoWay sync and keeps Bind_None. Dropdown, Canvas, View and
-	/// Unknown keep whatever SyncType they already had.
+	/// Bind_None. Toggle only gets TwoWay sync and keeps its probed Bind_Boolean. Dropdown, Canvas,
+	/// View and Unknown keep whatever SyncType they already had.
 	/// </summary>
 	private void SetDefaultSyncAndBindType()
 	{
@@ -223,6 +223,10 @@ public class DataContext : MonoBehaviour
 			return BinderType.Bind_Sprite;
 		case WidgetType.Slider:
 			return BinderType.Bind_Slider;
+		case WidgetType.Toggle:
+			return BinderType.Bind_Boolean;
+		case WidgetType.Dropdown:
+			return BinderType.Bind_Dropdown;
 		}
 
 		return BinderType.Bind_None;

@@ -267,13 +267,13 @@ public class FrameworkTests
         DataContext input = Widget("Name", typeof(InputField));
         Assert.Equal((WidgetType.InputField, DataSyncType.TwoWay, BinderType.Bind_InputField), (input.Type, input.SyncType, input.BindType));
         DataContext toggle = Widget("Sound", typeof(Toggle));
-        Assert.Equal((WidgetType.Toggle, DataSyncType.TwoWay), (toggle.Type, toggle.SyncType));
+        Assert.Equal((WidgetType.Toggle, DataSyncType.TwoWay, BinderType.Bind_Boolean), (toggle.Type, toggle.SyncType, toggle.BindType));
         DataContext slider = Widget("Volume", typeof(Slider));
         Assert.Equal((WidgetType.Slider, BinderType.Bind_Slider), (slider.Type, slider.BindType));
         DataContext scroll = Widget("Rows", typeof(ScrollRect));
         Assert.Equal((WidgetType.ScrollRect, BinderType.Bind_List), (scroll.Type, scroll.BindType));
         DataContext dropdown = Widget("Pick", typeof(Dropdown));
-        Assert.Equal(WidgetType.Dropdown, dropdown.Type);
+        Assert.Equal((WidgetType.Dropdown, BinderType.Bind_Dropdown), (dropdown.Type, dropdown.BindType));
         DataContext image = Widget("Icon", typeof(Image));
         Assert.Equal((WidgetType.Image, DataSyncType.ModelToView, BinderType.Bind_Sprite), (image.Type, image.SyncType, image.BindType));
         DataContext canvas = Widget("@Root", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
