@@ -19,6 +19,11 @@ public class SpritePackage : MonoBehaviour
         for (int i = 0; i < IconPackage.Count; i++)
         {
             Sprite s = IconPackage[i];
+            // An empty slot holds no sprite to look up.
+            if (s == null)
+            {
+                continue;
+            }
             try
             {
                 // A duplicate name throws inside Add; the first sprite is kept and later ones are

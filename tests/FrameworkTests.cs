@@ -219,6 +219,17 @@ public class FrameworkTests
     }
 
     [Fact]
+    public void ASpritePackageSkipsAnEmptySlotAndFindsItsSprites()
+    {
+        GameObject holder = new GameObject("Icons");
+        SpritePackage package = holder.AddComponent<SpritePackage>();
+        Sprite music = Resources.Load<Sprite>("Sprites/Music");
+        package.IconPackage = new System.Collections.Generic.List<Sprite> { null, music };
+        Assert.Same(music, package.GetSprite("Music"));
+        Object.Destroy(holder);
+    }
+
+    [Fact]
     public void ACollectionBoundToAListMakesAndDestroysItemViews()
     {
         Scene.Boot();
