@@ -190,7 +190,7 @@ public class Hoodle : MonoBehaviour
             if (rotate)
             {
                 Destroy(rotate);
-                DeleteRotate(transformCopy.parent);
+                DeleteRotate(transformCopy);
             }
         }
     }

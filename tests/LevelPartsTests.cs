@@ -70,6 +70,37 @@ public class LevelPartsTests
         Part("Hoodles").GetComponent<InspectorList>().LevelList.Clear();
     }
 
+    // A marble riding on turning parts hits a wall: on a root turntable, then on a spinner on it.
+    [Fact]
+    public void AMarbleThatHitsSomethingStopsEveryTurningPartItRidesOn()
+    {
+        Scene.Boot();
+        GameObject table = new GameObject("Turntable");
+        GameObject spinner = new GameObject("Spinner");
+        spinner.transform.SetParent(table.transform);
+        GameObject marble = new GameObject("Red");
+        new GameObject("Hoodle").transform.SetParent(marble.transform);
+        marble.AddComponent<Rigidbody>();
+        marble.AddComponent<Hoodle>();
+        Collision hit = new Collision { collider = new GameObject("Wall").AddComponent<Collider>() };
+
+        marble.transform.SetParent(table.transform);
+        table.AddComponent<Rotate>();
+        Player.NewLog();
+        Player.Send(marble, "OnCollisionEnter", hit);
+        Assert.DoesNotContain(Player.NewLog(), l => l.StartsWith("Exception"));
+        Assert.Null(table.GetComponent<Rotate>());
+
+        marble.transform.SetParent(spinner.transform);
+        spinner.AddComponent<Rotate>();
+        table.AddComponent<Rotate>();
+        Player.Send(marble, "OnCollisionEnter", hit);
+        Assert.Null(spinner.GetComponent<Rotate>());
+        Assert.Null(table.GetComponent<Rotate>());
+        Object.Destroy(table);
+        Object.Destroy(hit.collider.gameObject);
+    }
+
     [Fact]
     public void TouchedTilesSwapMaterialAndTheirEffectsGoBackToThePool()
     {
