@@ -71,7 +71,7 @@ public class Ready : UIPanelBehaviour
 
         _ChoiceList = transform.Find("Canvas/ChoiceList/Viewport/Content");
         GameObject gameObject = Resources.Load<GameObject>("Element/Choice");
-        for (int i = 0; i < (GlobalConfig.GetProtoLevelNum() + 11) / 12; i++)
+        for (int i = 0; i < (GlobalConfig.GetProtoLevelNum() + 12) / 12; i++)
         {
             ChoiceImage.Add(i, Utility.AddChild(_ChoiceList, UnityEngine.Object.Instantiate<GameObject>(gameObject)).GetComponent<Image>());
         }
