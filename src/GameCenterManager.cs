@@ -71,7 +71,12 @@ public class GameCenterManager
     {
         if (Application.platform == RuntimePlatform.Android && IsAuthenticated())
         {
-            return PlayGamesPlatform.Instance.GetAchievement(id).CurrentSteps;
+            // An achievement not loaded yet, or an unknown id, comes back as null.
+            GooglePlayGames.BasicApi.Achievement achievement = PlayGamesPlatform.Instance.GetAchievement(id);
+            if (achievement != null)
+            {
+                return achievement.CurrentSteps;
+            }
         }
 
         return -1;
