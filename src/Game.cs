@@ -665,6 +665,11 @@ internal class Game : UIPanelBehaviour
         }
 
         PlayerSys.Instance.BuyUnlimitEnergy -= AutoPlay;
+        // A lost level left before its end screen shows drops that screen and its relive ad.
+        if (!Global.Instance.LastResult)
+        {
+            CancelInvoke("ShowEnd");
+        }
     }
 
     // UI的响应方法

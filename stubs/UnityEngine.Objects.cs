@@ -201,6 +201,8 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
+
+        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
     }
 
     public class ScriptableObject : Object { }
