@@ -775,7 +775,10 @@ internal class Game : UIPanelBehaviour
     {
         AudioControl.Instance.PlaySound(AudioControl.SoundType.Button);
         Global.Instance.CloseTitle();
-        TDGAManager.Instance.OnMissionFailed(Global.Instance.NowChoiceLevel, "放弃");
+        if (!Global.Instance.LastResult)
+        {
+            TDGAManager.Instance.OnMissionFailed(Global.Instance.NowChoiceLevel, "放弃");
+        }
         Global.Instance.ShowRestart = true;
         UIPanelManager.Show<Start>();
     }
