@@ -375,8 +375,10 @@ public class Start : UIPanelBehaviour
 
     protected override void CustomHide()
     {
-        // Closes the title that CustomShow opened.
+        // Closes the title that CustomShow opened, and drops the bonus recheck that the next show
+        // sets again.
         Global.Instance.CloseTitle();
+        CancelInvoke("RefreshView");
     }
 
     void OnProducersClick()
