@@ -239,6 +239,10 @@ public class Global : MonoBehaviour
         RefreshTitleInformation();
         _Title.SetActive( true );
 
+        if (_RefreshEnergyTask != null && _RefreshEnergyTask.Running)
+        {
+            _RefreshEnergyTask.Stop();
+        }
         _RefreshEnergyTask = new Task( RefreshEnergyCoroutine(), true );
 
         if (PlayerSys.Instance.RefreshCoin == null ||  Array.IndexOf(PlayerSys.Instance.RefreshCoin                                   .GetInvocationList(), new Action(RefreshTitleInformation))   < 0)
