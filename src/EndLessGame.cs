@@ -412,9 +412,9 @@ public class EndLessGame : UIPanelBehaviour
         int myIndex = GetIndexByPosition(_MainHoodle.GameObject.transform.position);
         aroundIndex.Add(myIndex);
         int dis = myIndex % 一行几个;
-        bool canUp = myIndex - 一行几个 > 0;
-        bool canDown = myIndex + 一行几个 <= 一行几个 * 一列几个;
-        if (dis != 0)
+        bool canUp = myIndex - 一行几个 >= 0;
+        bool canDown = myIndex + 一行几个 < 一行几个 * 一列几个;
+        if (dis != 一行几个 - 1)
         {
             aroundIndex.Add(myIndex + 1);
             if (canUp)
@@ -423,7 +423,7 @@ public class EndLessGame : UIPanelBehaviour
                 aroundIndex.Add(myIndex + 一行几个 + 1);
         }
 
-        if (dis != 1)
+        if (dis != 0)
         {
             aroundIndex.Add(myIndex - 1);
             if (canUp)
