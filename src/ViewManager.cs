@@ -52,7 +52,8 @@ public class ViewManager : MonoSingleton<ViewManager> {
     public override void Init()
     {
         // GameObject.Find matches by name and only finds active objects.
-        _Parrent = GameObject.Find("@ViewCanvas").transform;
+        GameObject canvas = GameObject.Find("@ViewCanvas");
+        _Parrent = canvas != null ? canvas.transform : null;
 
 		if(_Parrent == null) {
 			Debug.LogError("There is no ViewCanvas");
