@@ -17,7 +17,7 @@ public class Activity : UIPanelBehaviour
     private Text _ActivityTimes = null;
     private GameObject _PlayButtonGameObject = null;
     private Button _ActivityButton = null;
-    private Button _PLayButton = null;
+    private Button _PlayButton = null;
 
     private Animator _LampAnimator = null;
     private Text _Time = null;
@@ -50,8 +50,8 @@ public class Activity : UIPanelBehaviour
         _ActivityTimes = transform.Find("Canvas/Root/Activity/Font/Num").GetComponent<Text>();
         _ActivityButton = transform.Find("Canvas/Root/Activity/ActivityButton").GetComponent<Button>();
         _ActivityButton.onClick.AddListener(OnActivityButtonClick);
-        _PLayButton = transform.Find("Canvas/Root/Play/PLayButton").GetComponent<Button>();
-        _PLayButton.onClick.AddListener(OnPLayButtonClick);
+        _PlayButton = transform.Find("Canvas/Root/Play/PLayButton").GetComponent<Button>();
+        _PlayButton.onClick.AddListener(OnPlayButtonClick);
 
         _Time = transform.transform.Find("Canvas/Root/Time/Time").GetComponent<Text>();
         _LampAnimator = transform.Find("Canvas/Root/BackGround/Lamp").GetComponent<Animator>();
@@ -173,7 +173,7 @@ public class Activity : UIPanelBehaviour
         UnityAdsManager.Instance.ActivityEvent -= OnRollButtonClick;
         if (PlayerSys.Instance.GetActivityLeftTimes() < MAX_REWARD_NUM && PlayerSys.Instance.GetActivityLeftTimes() > 0)
         {
-            UnityAdsManager.Instance.RejecteShowAd(UnityAdsManager.AdType.Activity);
+            UnityAdsManager.Instance.RejectShowAd(UnityAdsManager.AdType.Activity);
         }
     }
 
@@ -196,7 +196,7 @@ public class Activity : UIPanelBehaviour
         UnityAdsManager.Instance.ShowActivityAd();
     }
 
-    private void OnPLayButtonClick()
+    private void OnPlayButtonClick()
     {
         AudioControl.Instance.PlaySound(AudioControl.SoundType.Button);
         OnRollButtonClick();
@@ -422,7 +422,7 @@ public class Activity : UIPanelBehaviour
         AudioControl.Instance.PlaySound(AudioControl.SoundType.Button);
         if (!_PlayedVideo)
         {
-            UnityAdsManager.Instance.RejecteShowAd(UnityAdsManager.AdType.Double);
+            UnityAdsManager.Instance.RejectShowAd(UnityAdsManager.AdType.Double);
         }
         _PlayedVideo = false;
         EjectGameObject.SetActive(false);

@@ -109,7 +109,7 @@ public class AudioControl
         ReduceLife = Resources.Load<AudioClip>("Audio/ReduceLife");
     }
 
-    public static void CreatAudioControl(AudioSource music, AudioSource sound)
+    public static void CreateAudioControl(AudioSource music, AudioSource sound)
     {
         if (AudioControl.Instance == null)
         {

@@ -183,7 +183,7 @@ public class EndLessGame : UIPanelBehaviour
         ReLiveVideoAnimator = _EndPanel.transform.Find("EndUI/Continue/ViewButton").GetComponent<Animator>();
         _CutDownTime = Continue.transform.Find("CountDown/Text").GetComponent<Text>();
         _Button = Continue.transform.Find("CloseButton").GetComponent<Button>();
-        _Button.onClick.AddListener(SkipVidoViewPanel);
+        _Button.onClick.AddListener(SkipVideoViewPanel);
 
         _HurtEffect = Resources.Load<GameObject>("Effect/ReduceLife");
     }
@@ -558,7 +558,7 @@ public class EndLessGame : UIPanelBehaviour
         {
             Debugger.LogError("障碍列表里没有找到对应的障碍");
         }
-        RelesePerspective(gameObject);
+        ReleasePerspective(gameObject);
         Destroy(gameObject);
     }
 
@@ -569,7 +569,7 @@ public class EndLessGame : UIPanelBehaviour
         Destroy(gameObject);
     }
 
-    public void RelesePerspective(GameObject gameObject)
+    public void ReleasePerspective(GameObject gameObject)
     {
         if (PerspectiveDictionary.ContainsKey(gameObject))
         {
@@ -1079,7 +1079,7 @@ public class EndLessGame : UIPanelBehaviour
         ShowLosePanel();
     }
 
-    private void SkipVidoViewPanel()
+    private void SkipVideoViewPanel()
     {
         if (_WaitLosePanelTask != null) _WaitLosePanelTask.Stop();
         ShowLosePanel();

@@ -428,7 +428,7 @@ public class EndlessMainHoodle : MonoBehaviour
                         GameCenterManager.ReportProgress("ACHIEVEMENT_ID_45", 1);
                         break;
                 }
-                EndLessGame.Instance.RelesePerspective(temp.Root);
+                EndLessGame.Instance.ReleasePerspective(temp.Root);
                 EndLessGame.Instance.ReleaseObstacle(temp.Index, temp.Root);
                 EndLessGame.Instance.AddScore(temp.Define.Score);
             }

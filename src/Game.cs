@@ -661,7 +661,7 @@ internal class Game : UIPanelBehaviour
         Object.DestroyObject(_level);
         if (_EndPanel.activeSelf && _Lose.activeSelf)
         {
-            UnityAdsManager.Instance.NormalReliveEvent -= ViedoCallBack;
+            UnityAdsManager.Instance.NormalReliveEvent -= VideoCallBack;
         }
 
         PlayerSys.Instance.BuyUnlimitEnergy -= AutoPlay;
@@ -765,7 +765,7 @@ internal class Game : UIPanelBehaviour
             _Win.SetActive(false);
             _Lose.SetActive(true);
             ReLiveVideoAnimator.SetBool(Def.Animation.Relive, _MainHoodle.AlreadyRelive);
-            UnityAdsManager.Instance.NormalReliveEvent += ViedoCallBack;
+            UnityAdsManager.Instance.NormalReliveEvent += VideoCallBack;
         }
 
         _EndPanel.SetActive(true);
@@ -832,7 +832,7 @@ internal class Game : UIPanelBehaviour
         IsGaming = true;
         Global.Instance.CloseTitle();
 
-        UnityAdsManager.Instance.NormalReliveEvent -= ViedoCallBack;
+        UnityAdsManager.Instance.NormalReliveEvent -= VideoCallBack;
     }
 
     private void OnVideoClick()
@@ -848,7 +848,7 @@ internal class Game : UIPanelBehaviour
         }
     }
 
-    private void ViedoCallBack()
+    private void VideoCallBack()
     {
         _MainHoodle.AddOneTime(true);
         _StepsText.text = _MainHoodle.MaxStep.ToString();
@@ -857,7 +857,7 @@ internal class Game : UIPanelBehaviour
         IsGaming = true;
         Global.Instance.CloseTitle();
 
-        UnityAdsManager.Instance.NormalReliveEvent -= ViedoCallBack;
+        UnityAdsManager.Instance.NormalReliveEvent -= VideoCallBack;
     }
 
     private void LoseRestartButtonClick()

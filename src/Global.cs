@@ -138,9 +138,9 @@ public class Global : MonoBehaviour
         _LogoAnimator.Play( Def.Animation.Logo );
         _LogoTimer.Startup(2.5f);
 
-        CreatAidopCpmtrol();
-        PlayerSys.Instance.LoadArchieve();
-        InitLocaliztionManager();
+        CreateAudioControl();
+        PlayerSys.Instance.LoadArchive();
+        InitLocalizationManager();
 
         while ( !_LogoTimer.TimeOver() )
         {
@@ -148,7 +148,7 @@ public class Global : MonoBehaviour
         }
         _Logo.SetActive(false);
 
-        _Shop.                                                                 SetInformaiton();
+        _Shop.                                                                 SetInformation();
         Energy.                                                                SetInformation();
         UIPanelManager       .                                                 Show<Start>();
     }
@@ -159,7 +159,7 @@ public class Global : MonoBehaviour
         Application.targetFrameRate  = 30;
     }
 
-    private IEnumerator WaitQuite()
+    private IEnumerator WaitQuit()
     {
         Instance.ShowDialog("测试已结束，敬请期待正式版本！");
         yield return new WaitForSeconds(3f);
@@ -172,15 +172,15 @@ public class Global : MonoBehaviour
     }
 
 
-    private void InitLocaliztionManager()
+    private void InitLocalizationManager()
     {
         LocalizationManager.Instance.CurLanguage = LocalizationManager.GetSystemLanguage();
     }
-    private void CreatAidopCpmtrol()
+    private void CreateAudioControl()
     {
         AudioSource Sound      = transform.Find("Audio/Sound").GetComponent<AudioSource>();
         AudioSource Music      = transform.Find("Audio/Music").GetComponent<AudioSource>();
-        AudioControl.CreatAudioControl(Music, Sound);
+        AudioControl.CreateAudioControl(Music, Sound);
     }
     public void ShowRefreshText(int hour)
     {

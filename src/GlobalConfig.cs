@@ -111,7 +111,7 @@ public static class GlobalConfig
         GameDef.LocalizationFile localizationGeneralRoots = clientConfig.LocalizationInfo;
         for (int i = 0; i < localizationGeneralRoots.LocalizationInfo.Count; i++)
         {
-            LocalizationManager.Instance.AddLocalizationDefie(localizationGeneralRoots.LocalizationInfo[i]);
+            LocalizationManager.Instance.AddLocalizationDefine(localizationGeneralRoots.LocalizationInfo[i]);
         }
 
         #endregion

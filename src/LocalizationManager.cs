@@ -56,7 +56,7 @@ public class LocalizationManager
         }
     }
 
-    public void AddLocalizationDefie(GameDef.LocalizationDefine define)
+    public void AddLocalizationDefine(GameDef.LocalizationDefine define)
     {
         _LocalizationDic.Add(define.ID, define);
     }

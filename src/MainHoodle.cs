@@ -80,7 +80,7 @@ public class MainHoodle : MonoBehaviour
                 {
                     Hoodles[i].ClearCollider();
                 }
-                if (ComputeIsvictory())
+                if (ComputeIsVictory())
                 {
                     Global.Instance.LastResult = true;
                     ShowEnd();
@@ -112,7 +112,7 @@ public class MainHoodle : MonoBehaviour
         }
     }
 
-    private bool ComputeIsvictory()
+    private bool ComputeIsVictory()
     {
         if (_ColliderHoodle.Count > 0)
         {

@@ -92,7 +92,7 @@ public class MainHoodleElement
     {
         AudioControl.Instance.PlaySound(AudioControl.SoundType.Button);
         //显示弹簧
-        Skin.Instance.ShowEjecte(ID);
+        Skin.Instance.ShowEject(ID);
         //取消这个主弹珠的new状态
         PlayerSys.Instance.DeleteNewMainHoodle(ID);
 

@@ -1,6 +1,6 @@
 /*
  * Wraps one ArchiveDef.ArchiveData save record behind a lazily created singleton. Every setter
- * writes its change and then calls ArchiveManager.Instance.SaveArchive. LoadArchieve must run
+ * writes its change and then calls ArchiveManager.Instance.SaveArchive. LoadArchive must run
  * before any other member, because it alone assigns the record, and it rebuilds defaults when no
  * record is stored or the stored version differs. Energy refills one point per two minutes up to
  * 20 and is capped at 99. Six reward slots are rerolled after each 9:00, 12:00 or 18:00 boundary,
@@ -42,7 +42,7 @@ public class PlayerSys {
     private static PlayerSys Instance_;
 
     /// <summary>
-    /// Null until LoadArchieve runs, so every other member depends on that call having happened
+    /// Null until LoadArchive runs, so every other member depends on that call having happened
     /// first.
     /// </summary>
     private ArchiveDef.ArchiveData Archive;
@@ -54,7 +54,7 @@ public class PlayerSys {
             if (Instance_ == null)
             {
                 // The first access creates the instance and then initializes the archive system;
-                // LoadArchieve still has to be called separately.
+                // LoadArchive still has to be called separately.
                 Instance_ = new PlayerSys();
                 ArchiveManager.Instance.InitArchiveSystem();
                 return Instance_;
@@ -71,7 +71,7 @@ public class PlayerSys {
     /// <summary>
     /// 加载存档信息
     /// </summary>
-    public void LoadArchieve()
+    public void LoadArchive()
     {
         Archive = ArchiveManager.Instance.GetArchiveData(NowArchiveVersion);
         // A missing record, or one written under another version, is replaced by a fresh one: skin

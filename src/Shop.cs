@@ -26,7 +26,7 @@ public class Shop
         _Button.onClick.AddListener(Back);
     }
 
-    public void SetInformaiton()
+    public void SetInformation()
     {
         List<GameDef.CoinDefine> _CoinDefine = GlobalConfig.GetProtoCoinByType(GameDef.CoinType.Coin);
 

@@ -91,7 +91,7 @@ public class Skin : UIPanelBehaviour
         GameCenterManager.ReportProgress("ACHIEVEMENT_ID_3", Num - 1 - GameCenterManager.GetAchievementProgress("ACHIEVEMENT_ID_3"));
     }
 
-    public void ShowEjecte(int id)
+    public void ShowEject(int id)
     {
         EjectMainHoodleId = id;
         GameDef.MainHoodleDefine _MainHoodleDefine = GlobalConfig.GetProtoMainHoodleById(id);

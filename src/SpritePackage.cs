@@ -14,7 +14,7 @@ public class SpritePackage : MonoBehaviour
 
     private Dictionary<string, Sprite> IconDic_ = new Dictionary<string, Sprite>();
 
-    void Rebuld()
+    void Rebuild()
     {
         for (int i = 0; i < IconPackage.Count; i++)
         {
@@ -42,7 +42,7 @@ public class SpritePackage : MonoBehaviour
         // An empty dictionary triggers a rebuild, so with an empty list this runs on every call.
         if (IconDic_.Count == 0)
         {
-            Rebuld();
+            Rebuild();
         }
         Sprite ans = null;
         IconDic_.TryGetValue(name, out ans);

@@ -207,7 +207,7 @@ public class UnityAdsManager : MonoBehaviour
         }
     }
 
-    public void RejecteShowAd(AdType type)
+    public void RejectShowAd(AdType type)
     {
         switch (type)
         {

@@ -39,7 +39,7 @@ public class BootTests
         Scene.SetGold(321);
         Scene.SetEnergy(7);
         ArchiveManager.Instance.ReloadArchive();
-        PlayerSys.Instance.LoadArchieve();
+        PlayerSys.Instance.LoadArchive();
         Assert.Equal(321, PlayerSys.Instance.GetAllGold());
         Assert.Equal(7, PlayerSys.Instance.GetEnergy());
     }
@@ -56,7 +56,7 @@ public class BootTests
         }
         ArchiveManager.Instance.ReloadArchive();
         Assert.Equal(0, ArchiveManager.Instance.GetArchiveDataCount());
-        PlayerSys.Instance.LoadArchieve();
+        PlayerSys.Instance.LoadArchive();
         Assert.Equal(0, PlayerSys.Instance.GetAllGold());
         Assert.Equal(20, PlayerSys.Instance.GetEnergy());
         Assert.Equal(1, PlayerSys.Instance.GetNowMainHoodleId());
