@@ -51,17 +51,17 @@ public class AudioControl
     /// <summary>
     /// 背景音
     /// </summary>
-    AudioClip MusicClicp_;
+    AudioClip MusicClip_;
 
     /// <summary>
     /// 登录音
     /// </summary>
-    AudioClip LoginClicp_;
+    AudioClip LoginClip_;
 
     /// <summary>
     /// 游戏内音
     /// </summary>
-    AudioClip GameClicp_;
+    AudioClip GameClip_;
 
     Task ReduceVoiceTask;
     Task ChangeMusicTask;
@@ -90,8 +90,8 @@ public class AudioControl
     {
         this.Music_ = music;
         this.Sound_ = sound;
-        GameClicp_ = Resources.Load<AudioClip>("Audio/Battle");
-        LoginClicp_ = Resources.Load<AudioClip>("Audio/Login");
+        GameClip_ = Resources.Load<AudioClip>("Audio/Battle");
+        LoginClip_ = Resources.Load<AudioClip>("Audio/Login");
         TanShe = Resources.Load<AudioClip>("Audio/TanShe");
         FaShe = Resources.Load<AudioClip>("Audio/FaShe");
         JiHuo = Resources.Load<AudioClip>("Audio/JiHuo");
@@ -141,11 +141,11 @@ public class AudioControl
             {
                 case MusicType.Login:
                     MusicTypeInst_ = MusicType.Login;
-                    MusicClicp_ = LoginClicp_;
+                    MusicClip_ = LoginClip_;
                     break;
                 case MusicType.Game:
                     MusicTypeInst_ = MusicType.Game;
-                    MusicClicp_ = GameClicp_;
+                    MusicClip_ = GameClip_;
                     break;
             }
           
@@ -154,7 +154,7 @@ public class AudioControl
                 Debugger.Log("停止协程");
                 ChangeMusicTask.Stop();
             }
-            ChangeMusicTask = new Task(ChangeAudio(Music_, MusicClicp_), true);
+            ChangeMusicTask = new Task(ChangeAudio(Music_, MusicClip_), true);
         }     
     }
 

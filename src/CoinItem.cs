@@ -5,7 +5,7 @@ using UnityEngine.Purchasing;
 public class CoinItem
 {
     private Text _Money;
-    private Text _Coint;
+    private Text _Coin;
     private Button _Button;
 
     private GameDef.CoinDefine _CoinDefine;
@@ -14,7 +14,7 @@ public class CoinItem
     {
         _CoinDefine = coinDefine;
         _Money = parent.Find("Number").GetComponent<Text>();
-        _Coint = parent.Find("Amount").GetComponent<Text>();
+        _Coin = parent.Find("Amount").GetComponent<Text>();
         _Button = parent.GetComponent<Button>();
         _Button.onClick.AddListener(OnClick);
     }
@@ -22,7 +22,7 @@ public class CoinItem
     public void SetInformation()
     {
         _Money.text = _CoinDefine.Price.ToString();
-        _Coint.text = _CoinDefine.Num.ToString();
+        _Coin.text = _CoinDefine.Num.ToString();
         UpdatePrice();
     }
 

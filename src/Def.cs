@@ -42,7 +42,7 @@ public class Def {
 	/// <summary>
 	/// 活动数量
 	/// </summary>
-	public const int ACTIVETY_NUM = 6; 
+	public const int ACTIVITY_NUM = 6; 
     /// <summary>
     /// 层
     /// </summary>

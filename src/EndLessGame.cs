@@ -11,12 +11,12 @@ public class EndLessGame : UIPanelBehaviour
     /// </summary>
     public static EndLessGame Instance;
 
-    private const int COUT_DOWN = 10;   //页面倒计时秒数
+    private const int COUNT_DOWN = 10;   //页面倒计时秒数
 
     private const int 一行几个 = 14;
     private const int 一列几个 = 21;
-    private const float everyLatticeHight = 0.5f;
-    private const float everyLatticeWeight = 0.5f;
+    private const float everyLatticeHeight = 0.5f;
+    private const float everyLatticeWidth = 0.5f;
 
     public const float TimeBetweenAddAndReduce = 1f;
 
@@ -27,12 +27,12 @@ public class EndLessGame : UIPanelBehaviour
     private Task ScoreRollingTask;
     private const int SliderCoefficient = 25;
     private const float LineLong = 1570f;
-    private Task _PointRollTack;
+    private Task _PointRollTask;
     private Text _Point;
     private Text _Best;
-    private Task _RoundRollTack;
+    private Task _RoundRollTask;
     private Text _Round;
-    private Task _CoinRollTack;
+    private Task _CoinRollTask;
     private Text _Coin;
     private Button _Button;
     public int PerspectiveTime;
@@ -41,7 +41,7 @@ public class EndLessGame : UIPanelBehaviour
     private Text _OneMoreTimeConsume;
     private Image EnergyImage;
     private GameObject Continue;
-    private Text _CutDownTime;
+    private Text _CountDownTime;
     private Task _WaitLosePanelTask;
     private Animator _LevelAnimator;
     private Text _LevelText;
@@ -80,7 +80,7 @@ public class EndLessGame : UIPanelBehaviour
 
     private GameObject _GoMask;                                     //go遮罩层
 
-    private bool _CanCkeck = false;                                 //鼠标是否按下
+    private bool _CanCheck = false;                                 //鼠标是否按下
 
     private float HalfCameraWidth;
     private float HalfCameraHeight;
@@ -181,7 +181,7 @@ public class EndLessGame : UIPanelBehaviour
         _Button = _EndPanel.transform.Find("EndUI/Continue/ViewButton").GetComponent<Button>();
         _Button.onClick.AddListener(OnVideoClick);
         ReLiveVideoAnimator = _EndPanel.transform.Find("EndUI/Continue/ViewButton").GetComponent<Animator>();
-        _CutDownTime = Continue.transform.Find("CountDown/Text").GetComponent<Text>();
+        _CountDownTime = Continue.transform.Find("CountDown/Text").GetComponent<Text>();
         _Button = Continue.transform.Find("CloseButton").GetComponent<Button>();
         _Button.onClick.AddListener(SkipVideoViewPanel);
 
@@ -479,7 +479,7 @@ public class EndLessGame : UIPanelBehaviour
         int rowIndex = index % 一行几个;
         //左上角是0 行
         Vector2 originPosition = new Vector2(-3.25f, 6.05f);
-        return new Vector2(originPosition.x + rowIndex * everyLatticeWeight, originPosition.y - lineIndex * everyLatticeHight);
+        return new Vector2(originPosition.x + rowIndex * everyLatticeWidth, originPosition.y - lineIndex * everyLatticeHeight);
     }
 
 
@@ -590,8 +590,8 @@ public class EndLessGame : UIPanelBehaviour
          * 以左上角为原点从右往下, 越往右 X 越大, 越往下Z 越小
          * 给出坐标位置, 算出在容器中的下标
          */
-        int z = ((int)((6.3f - position.z) / everyLatticeHight)) + 1;
-        int x = ((int)((position.x + 3.5f) / everyLatticeWeight)) + 1;
+        int z = ((int)((6.3f - position.z) / everyLatticeHeight)) + 1;
+        int x = ((int)((position.x + 3.5f) / everyLatticeWidth)) + 1;
         return (z - 1) * 一行几个 + (x - 1);
     }
 
@@ -624,7 +624,7 @@ public class EndLessGame : UIPanelBehaviour
         Utility.AddChild(_TriggerParent, trigger);
     }
 
-    private EndLessObstacleDefine CreateObstacle(int index, List<int> list, bool canBlackHoodle = true)
+    private EndLessObstacleDefine CreateObstacle(int index, List<int> list, bool canBlackHole = true)
     {
         EndLessObstacleDefine endLessObstacleDefine = null;
         bool isEnd = false;
@@ -632,7 +632,7 @@ public class EndLessGame : UIPanelBehaviour
         {
             int randomIndex = UnityEngine.Random.Range(0, list.Count);
             endLessObstacleDefine = GlobalConfig.GetProtoEndLessObstacleById(list[randomIndex]);
-            if (endLessObstacleDefine.Type != ObstacleType.BlackHole || (canBlackHoodle && (!NumByObstacleType.ContainsKey(ObstacleType.BlackHole) || NumByObstacleType[ObstacleType.BlackHole] < 2)))
+            if (endLessObstacleDefine.Type != ObstacleType.BlackHole || (canBlackHole && (!NumByObstacleType.ContainsKey(ObstacleType.BlackHole) || NumByObstacleType[ObstacleType.BlackHole] < 2)))
             {
                 isEnd = true;
             }
@@ -773,11 +773,11 @@ public class EndLessGame : UIPanelBehaviour
                     return;
                 }
                 _StartDir = InputPositionToWorldPosition() - _MainHoodle.GameObject.transform.position;
-                _CanCkeck = true;
+                _CanCheck = true;
             }
             else if (Input.GetMouseButton(0))
             {
-                if (!_CanCkeck)
+                if (!_CanCheck)
                 {
                     Debugger.Log("不能检测");
                     return;
@@ -797,7 +797,7 @@ public class EndLessGame : UIPanelBehaviour
             }
             else if (Input.GetMouseButtonUp(0))
             {
-                _CanCkeck = false;
+                _CanCheck = false;
             }
         }
         else
@@ -868,7 +868,7 @@ public class EndLessGame : UIPanelBehaviour
             float otherSideDistance = float.MaxValue;
             float minDistance = float.MaxValue;
             Vector3 pos = _MainHoodle.GameObject.transform.position;
-            bool isFromeMid = true;
+            bool isFromMid = true;
             if (isFindMid)
             {
                 midDistance = Vector3.Distance(_MainHoodle.GameObject.transform.position, _MidHitInfo.point);
@@ -883,7 +883,7 @@ public class EndLessGame : UIPanelBehaviour
                     hit = _SideHitInfo;
                     minDistance = sideDistance;
                     pos = _MainHoodle.GameObject.transform.position + lrpoint;
-                    isFromeMid = false;
+                    isFromMid = false;
                 }
             }
             if (isFindOtherSide)
@@ -893,13 +893,13 @@ public class EndLessGame : UIPanelBehaviour
                 {
                     hit = _OtherSideHitInfo;
                     pos = _MainHoodle.GameObject.transform.position - lrpoint;
-                    isFromeMid = false;
+                    isFromMid = false;
                 }
             }
             if (hit.collider == _MidHitInfo.collider)
             {
                 hit = _MidHitInfo;
-                isFromeMid = true;
+                isFromMid = true;
             }
             Vector3 mm = Vector3.zero;
             if (hit.collider.tag == "Hoodle")
@@ -916,7 +916,7 @@ public class EndLessGame : UIPanelBehaviour
             else
             {
                 float ang = (90 - Vector3.Angle(_Dir, -hit.normal)) * Mathf.PI / 180;
-                if (isFromeMid)
+                if (isFromMid)
                 {
                     mm = hit.point - 0.25f * _Dir.normalized / Mathf.Sin(ang);
                 }
@@ -989,15 +989,15 @@ public class EndLessGame : UIPanelBehaviour
         Utility.ClearChild(_TriggerParent);
         Utility.ClearChild(_ObstacleParent);
         Utility.ClearChild(_ItemParent);
-        if (_PointRollTack != null)
-            if (_PointRollTack.Running)
-                _PointRollTack.Stop();
-        if (_RoundRollTack != null)
-            if (_RoundRollTack.Running)
-                _RoundRollTack.Stop();
-        if (_CoinRollTack != null)
-            if (_CoinRollTack.Running)
-                _CoinRollTack.Stop();
+        if (_PointRollTask != null)
+            if (_PointRollTask.Running)
+                _PointRollTask.Stop();
+        if (_RoundRollTask != null)
+            if (_RoundRollTask.Running)
+                _RoundRollTask.Stop();
+        if (_CoinRollTask != null)
+            if (_CoinRollTask.Running)
+                _CoinRollTask.Stop();
         if (ScoreRollingTask != null)
             if (ScoreRollingTask.Running)
                 ScoreRollingTask.Stop();
@@ -1068,13 +1068,13 @@ public class EndLessGame : UIPanelBehaviour
 
     private IEnumerator WaitLosePanel()
     {
-        int i = COUT_DOWN;
-        _CutDownTime.text = i.ToString();
+        int i = COUNT_DOWN;
+        _CountDownTime.text = i.ToString();
         while (i > 0)
         {
             yield return new WaitForSeconds(1f);
             i--;
-            _CutDownTime.text = i.ToString();
+            _CountDownTime.text = i.ToString();
         }
         ShowLosePanel();
     }
@@ -1094,14 +1094,14 @@ public class EndLessGame : UIPanelBehaviour
             PlayerSys.Instance.SetMaxScore(AllScore);
             Global.Instance.ShowEvaluatePanel(Global.EvaluateType.EndlessMaxScore);
         }
-        _PointRollTack = new Task(Utility.RollingIntLabel(_Point, 0, AllScore, 3), true);
+        _PointRollTask = new Task(Utility.RollingIntLabel(_Point, 0, AllScore, 3), true);
         _Best.text = PlayerSys.Instance.GetMaxScore().ToString();
-        _RoundRollTack = new Task(Utility.RollingIntLabel(_Round, 0, NowLevel, 3), true);
+        _RoundRollTask = new Task(Utility.RollingIntLabel(_Round, 0, NowLevel, 3), true);
 
         int coin = AllScore / 5 + NowLevel;
         PlayerSys.Instance.ChangeGold(coin);
         AudioControl.Instance.PlaySound(AudioControl.SoundType.Score);
-        _CoinRollTack = new Task(Utility.RollingIntLabel(_Coin, 0, coin, 3), true);
+        _CoinRollTask = new Task(Utility.RollingIntLabel(_Coin, 0, coin, 3), true);
         Global.Instance.CloseTitle();
 
         if (AllScore >= 200) GameCenterManager.UnlockAchievement("ACHIEVEMENT_ID_SCORE_200");

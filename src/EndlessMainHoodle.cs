@@ -194,9 +194,9 @@ public class EndlessMainHoodle : MonoBehaviour
     public void AddForce(Vector3 force, float power)
     {
         Check = true;
-        Vector3 dirction = force.normalized;
+        Vector3 direction = force.normalized;
         float v = (MaxSpeed - MinSpeed) * power + MinSpeed;
-        _Rigidbody.velocity = new Vector3(dirction.x * v, 0, dirction.z * v);
+        _Rigidbody.velocity = new Vector3(direction.x * v, 0, direction.z * v);
         _MainHoodleIsFinish = false;
     }
 

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public class Energy
 {
     [HideInInspector]
-    public List<CoinItem> CointItems = new List<CoinItem>();
+    public List<CoinItem> CoinItems = new List<CoinItem>();
 
     private bool ShowTitleBeforeShowEnergyPanel;
     private Transform _Trans;

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 internal class Game : UIPanelBehaviour
 {
-    private const int COUT_DOWN = 5;
+    private const int COUNT_DOWN = 5;
 
     // 球的实际大小比较小，计算比例用这个
     private const float BallBig = 100;
@@ -51,7 +51,7 @@ internal class Game : UIPanelBehaviour
 
     private float _OldCoefficient;
 
-    private bool _CanCkeck;
+    private bool _CanCheck;
 
     private float HalfCameraWidth;
 
@@ -190,7 +190,7 @@ internal class Game : UIPanelBehaviour
         IsGaming = true;
         _IsOpen = false;
 
-        _CanCkeck = false;
+        _CanCheck = false;
         _GoMask.SetActive(false);
         Global.Instance.CloseTitle();
 
@@ -378,11 +378,11 @@ internal class Game : UIPanelBehaviour
                 }
 
                 _StartDir = InputPositionToWorldPosition() - _MainHoodle.GameObject.transform.position;
-                _CanCkeck = true;
+                _CanCheck = true;
             }
             else if (Input.GetMouseButton(0))
             {
-                if (!_CanCkeck)
+                if (!_CanCheck)
                 {
                     Debugger.Log("不能检测");
                     return;
@@ -408,7 +408,7 @@ internal class Game : UIPanelBehaviour
             }
             else if (Input.GetMouseButtonUp(0))
             {
-                _CanCkeck = false;
+                _CanCheck = false;
             }
         }
         else
@@ -488,7 +488,7 @@ internal class Game : UIPanelBehaviour
         if (_midIsTouch || _sideIsTouch || _otherSideIsTouch)
         {
             //选取最近的碰撞点
-            float _tempMid = float.MaxValue, _tempSide = float.MaxValue, _tempOcherSide = float.MaxValue,
+            float _tempMid = float.MaxValue, _tempSide = float.MaxValue, _tempOtherSide = float.MaxValue,
                 _minDis = float.MaxValue;
             Vector3 _tempStart = _MainHoodle.GameObject.transform.position;
             bool _tempIsMid = true;
@@ -514,10 +514,10 @@ internal class Game : UIPanelBehaviour
 
             if (_otherSideIsTouch)
             {
-                _tempOcherSide = Vector3.Distance(
+                _tempOtherSide = Vector3.Distance(
                     _MainHoodle.GameObject.transform.position - _normalVector * 0.25f,
                     _OtherSideHitInfo.point);
-                if (_tempOcherSide < _minDis)
+                if (_tempOtherSide < _minDis)
                 {
                     _finalHitInfo = _OtherSideHitInfo;
                     _tempStart = _MainHoodle.GameObject.transform.position - _normalVector * 0.25f;
@@ -608,15 +608,15 @@ internal class Game : UIPanelBehaviour
 
                 //最终的方向求出来了
                 Vector3 _LookVector = Vector3.Cross(Vector3.back, _finalForceDirection);
-                float _angel = Vector3.Angle(Vector3.back, _finalForceDirection);
-                if (_angel >= 89 && _angel <= 91)
+                float _angle = Vector3.Angle(Vector3.back, _finalForceDirection);
+                if (_angle >= 89 && _angle <= 91)
                 {
                     _ReflectionLine.transform.localRotation = Quaternion.identity;
                 }
                 else
                 {
                     _ReflectionLine.transform.localRotation = Quaternion.Euler(0, 0,
-                        _LookVector.y < 0 ? _angel : -_angel);
+                        _LookVector.y < 0 ? _angle : -_angle);
                 }
             }
             else

@@ -32,22 +32,22 @@ public class GeneralSharing : MonoBehaviour
 
     void OnAndroidShare(string filePath, string shareMessage)
     {
-        AndroidJavaClass yIntent = new AndroidJavaClass("android.content.Intent");
+        AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
         AndroidJavaObject intent = new AndroidJavaObject("android.content.Intent");
-        intent.Call<AndroidJavaObject>("setAction", yIntent.GetStatic<string>("ACTION_SEND"));
+        intent.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
         intent.Call<AndroidJavaObject>("setType", "image/*");
-        intent.Call<AndroidJavaObject>("putExtra", yIntent.GetStatic<string>("EXTRA_SUBJECT"), shareMessage);
-        intent.Call<AndroidJavaObject>("putExtra", yIntent.GetStatic<string>("EXTRA_TITLE"), Application.productName);
-        intent.Call<AndroidJavaObject>("putExtra", yIntent.GetStatic<string>("EXTRA_TEXT"), shareMessage);
+        intent.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), shareMessage);
+        intent.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TITLE"), Application.productName);
+        intent.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), shareMessage);
         AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
         AndroidJavaObject file = new AndroidJavaObject("java.io.File", filePath);
         AndroidJavaObject uri = uriClass.CallStatic<AndroidJavaObject>("fromFile", file);
         // The file URI is attached as EXTRA_STREAM only when the file exists; otherwise only the
         // text extras go out.
-        bool fileExit = file.Call<bool>("exists");
-        if (fileExit)
+        bool fileExists = file.Call<bool>("exists");
+        if (fileExists)
         {
-            intent.Call<AndroidJavaObject>("putExtra", yIntent.GetStatic<string>("EXTRA_STREAM"), uri);
+            intent.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uri);
         }
         AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");

@@ -281,7 +281,7 @@ public static class GlobalConfig
     }
     #endregion
 
-    #region Radom
+    #region Random
 
     public static RandomLibraryDefine GetProtoRandomLibraryById(int id)
     {

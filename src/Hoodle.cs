@@ -183,14 +183,14 @@ public class Hoodle : MonoBehaviour
 
     private void DeleteRotate(Transform hoodle)
     {
-        Transform transformCopy = hoodle.parent;
-        if (transformCopy)
+        Transform parent = hoodle.parent;
+        if (parent)
         {
-            Rotate rotate = transformCopy.GetComponent<Rotate>();
+            Rotate rotate = parent.GetComponent<Rotate>();
             if (rotate)
             {
                 Destroy(rotate);
-                DeleteRotate(transformCopy);
+                DeleteRotate(parent);
             }
         }
     }

@@ -270,8 +270,8 @@ public class MainHoodle : MonoBehaviour
 
     private void ShowColliderEffect()
     {
-        GameObject gameObject = GameObjectPool.Instance.GetGameObject(_ColliderEffect, transform.position, _ColliderEffect.transform.rotation);
-        Game.Instance.SetParent(gameObject);
+        GameObject effect = GameObjectPool.Instance.GetGameObject(_ColliderEffect, transform.position, _ColliderEffect.transform.rotation);
+        Game.Instance.SetParent(effect);
     }
 
     IEnumerator DestroyOneTimeWall(GameObject wallGameObject)

@@ -15,24 +15,24 @@ public class MainHoodleElement
     private Button _Button;
 
     //构造函数拿到节点
-    public MainHoodleElement(Transform parenTransform, int id)
+    public MainHoodleElement(Transform parentTransform, int id)
     {
-        Parent = parenTransform;
+        Parent = parentTransform;
         ID = id;
-        _Icon = parenTransform.Find("Icon").GetComponent<Image>();
-        _Ball = parenTransform.Find("Ball").GetComponent<RawImage>();
-        _NewIdentify = parenTransform.Find("New").gameObject;
+        _Icon = parentTransform.Find("Icon").GetComponent<Image>();
+        _Ball = parentTransform.Find("Ball").GetComponent<RawImage>();
+        _NewIdentify = parentTransform.Find("New").gameObject;
 
-        _DefaultStatus = parenTransform.Find("default").gameObject;
+        _DefaultStatus = parentTransform.Find("default").gameObject;
         _CoinText = _DefaultStatus.transform.Find("Money/Number").GetComponent<Text>();
         _Button = _DefaultStatus.GetComponent<Button>();
         _Button.onClick.AddListener(Click);
 
-        _UnEquipStatus = parenTransform.Find("Equip").gameObject;
+        _UnEquipStatus = parentTransform.Find("Equip").gameObject;
         _Button = _UnEquipStatus.GetComponent<Button>();
         _Button.onClick.AddListener(Click);
 
-        _EquipedStatus = parenTransform.Find("Equiped").gameObject;
+        _EquipedStatus = parentTransform.Find("Equiped").gameObject;
         _Button = _EquipedStatus.GetComponent<Button>();
         _Button.onClick.AddListener(Click);
     }

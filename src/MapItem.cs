@@ -5,7 +5,7 @@ public class MapItem
 {
     private int _LevelIndex;
     private Transform _RootTransform;
-    private Animator _Animaitor;
+    private Animator _Animator;
     private Button _PlayButton;
 
     //关卡状态的父物体
@@ -22,7 +22,7 @@ public class MapItem
     public MapItem(Transform tran)
     {
         _RootTransform = tran;
-        _Animaitor = tran.GetComponent<Animator>();
+        _Animator = tran.GetComponent<Animator>();
 
         PassedParent = tran.Find("Passed");
         PassedLevelText = PassedParent.transform.Find("Num").GetComponent<Text>();
@@ -73,31 +73,31 @@ public class MapItem
                 //如果没有飞过并且是最大的pass关卡,表明刚刚通过
                 if (!PlayerSys.Instance.GetAlreadyForwardLevel() && _LevelIndex == PlayerSys.Instance.GetMaxLevel() - 1)
                 {
-                    _Animaitor.Play(Def.Animation.LevelSuccess);
+                    _Animator.Play(Def.Animation.LevelSuccess);
                     if (setMark)
                         PlayerSys.Instance.SetAlreadyForwardLevel(true);
                 }
                 else
                 {
-                    _Animaitor.Play(Def.Animation.LevelPassed);
+                    _Animator.Play(Def.Animation.LevelPassed);
                 }
             }
             else if (_LevelIndex == PlayerSys.Instance.GetMaxLevel())
             {
                 if (!PlayerSys.Instance.GetAlreadyUnlockLevel())
                 {
-                    _Animaitor.Play(Def.Animation.LevelOpening);
+                    _Animator.Play(Def.Animation.LevelOpening);
                     if (setMark)
                         PlayerSys.Instance.SetAlreadyUnlockLevel(true);
                 }
                 else
                 {
-                    _Animaitor.Play(Def.Animation.LevelDoing);
+                    _Animator.Play(Def.Animation.LevelDoing);
                 }
 
             } else if (_LevelIndex > PlayerSys.Instance.GetMaxLevel())
             {
-                _Animaitor.Play(Def.Animation.LevelLock);
+                _Animator.Play(Def.Animation.LevelLock);
             }
         } 
     }

@@ -324,17 +324,17 @@ public class PlayerSys {
             GlobalConfig.RefreshSkin();
             List<int> rewards = new List<int>();
             // Picks two different slots from 0 to 5, one for a skin reward and one for an energy
-            // reward; the other four get gold. Example: skinIndex 2 and lib 5 give gold, gold,
-            // skin, gold, gold, energy.
+            // reward; the other four get gold. Example: skinIndex 2 and energyIndex 5 give gold,
+            // gold, skin, gold, gold, energy.
             int skinIndex = RandomANeverSeeIndex(new int[]{}, 0, 6);
-            int lib = RandomANeverSeeIndex(new int[] { skinIndex }, 0, 6);
+            int energyIndex = RandomANeverSeeIndex(new int[] { skinIndex }, 0, 6);
             for (int i = 0; i < 6; i++)
             {
                 if (i == skinIndex)
                 {
                     rewards.AddRange(GlobalConfig.GetDealRandomLibrariesByType(GameDef.RewardType.Skin, 1));
                 }
-                else if (i == lib)
+                else if (i == energyIndex)
                 {
                     rewards.AddRange(GlobalConfig.GetDealRandomLibrariesByType(GameDef.RewardType.EnergyLib, 1));
                 }
@@ -442,27 +442,27 @@ public class PlayerSys {
     /// <summary>
     /// 改变当前Energy
     /// </summary>
-    /// <param name="newEnergy">Energy的改变值</param>
-    public bool ChangeEnergy(int newEnergy)
+    /// <param name="num">Energy的改变值</param>
+    public bool ChangeEnergy(int num)
     {
         // Gains are capped at 99: with 90 energy, +15 gives 99. A spend needs enough energy or
         // returns false with nothing saved. A change of 0 still saves and fires RefreshEnergy.
-        if(newEnergy > 0)
+        if(num > 0)
         {
-            if(Archive.Energy + newEnergy >= 99)
+            if(Archive.Energy + num >= 99)
             {
                 Archive.Energy += 99 - Archive.Energy;
             }
             else
             {
-                Archive.Energy += newEnergy;
+                Archive.Energy += num;
             }
         }
-        else if(newEnergy < 0)
+        else if(num < 0)
         {
-            if(Archive.Energy >= (-newEnergy))
+            if(Archive.Energy >= (-num))
             {
-                Archive.Energy += newEnergy;
+                Archive.Energy += num;
                 // Any spend that leaves energy below 20 restarts the refill clock at now, even if
                 // a refill was already counting down.
                 if(Archive.Energy < 20)

@@ -36,7 +36,7 @@ public class Ready : UIPanelBehaviour
         Left,
         Right
     }
-    Move Elastic;
+    Move _Move;
     int NowIndex;
     GameObject _NextGameObject;
     GameObject _LastGameObject;
@@ -70,10 +70,10 @@ public class Ready : UIPanelBehaviour
 
 
         _ChoiceList = transform.Find("Canvas/ChoiceList/Viewport/Content");
-        GameObject gameObject = Resources.Load<GameObject>("Element/Choice");
+        GameObject choicePrefab = Resources.Load<GameObject>("Element/Choice");
         for (int i = 0; i < (GlobalConfig.GetProtoLevelNum() + 12) / 12; i++)
         {
-            ChoiceImage.Add(i, Utility.AddChild(_ChoiceList, UnityEngine.Object.Instantiate<GameObject>(gameObject)).GetComponent<Image>());
+            ChoiceImage.Add(i, Utility.AddChild(_ChoiceList, UnityEngine.Object.Instantiate<GameObject>(choicePrefab)).GetComponent<Image>());
         }
     }
 
@@ -86,7 +86,7 @@ public class Ready : UIPanelBehaviour
 
         if (Input.GetMouseButtonDown(0))
         {
-            Elastic = Move.Elastic;
+            _Move = Move.Elastic;
             
             if (_AllPageCount == 1)
             {
@@ -109,17 +109,17 @@ public class Ready : UIPanelBehaviour
             {
                 if ((DateTime.Now - _BeginDateTime).TotalSeconds > 0.5F)
                 {
-                    Elastic = Move.Elastic;
+                    _Move = Move.Elastic;
                 }
                 else
                 {
                     if ((DateTime.Now - _BeginDateTime).TotalSeconds <= 0.5F && Input.mousePosition.x - _BeginPosition.x > 0F)
                     {
-                        Elastic = Move.Right;            
+                        _Move = Move.Right;            
                     }
                     else if ((DateTime.Now - _BeginDateTime).TotalSeconds <= 0.5F && Input.mousePosition.x - _BeginPosition.x < 0F)
                     {
-                        Elastic = Move.Left;
+                        _Move = Move.Left;
                     }
                 }
             }
@@ -127,7 +127,7 @@ public class Ready : UIPanelBehaviour
 
         if (!Input.GetMouseButton(0))
         {
-            switch(Elastic)
+            switch(_Move)
             {
                 case Move.Elastic:
                     if (_AllPageCount == 1)

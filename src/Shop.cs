@@ -9,7 +9,7 @@ public class Shop
 
     private Button _Button;
 
-    public List<CoinItem> CointItems = new List<CoinItem>();
+    public List<CoinItem> CoinItems = new List<CoinItem>();
 
     private bool ShowTitleBeforeShowEnergyPanel;
 
@@ -33,7 +33,7 @@ public class Shop
         for (int i = 0; i < _CoinDefine.Count; i++)
         {
             CoinItem _CoinItem = new CoinItem(CoinParent.Find("Shop" + i), _CoinDefine[i]);
-            CointItems.Add(_CoinItem);
+            CoinItems.Add(_CoinItem);
             _CoinItem.SetInformation();
         }
     }
@@ -45,9 +45,9 @@ public class Shop
 
         Global.Instance.ShowTitle(Global.TitleType.Pull);
 
-        for (int i = 0; i < CointItems.Count; i++)
+        for (int i = 0; i < CoinItems.Count; i++)
         {
-            CointItems[i].UpdatePrice();
+            CoinItems[i].UpdatePrice();
         }
 
         _Trans.gameObject.SetActive(true);

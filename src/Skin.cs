@@ -39,13 +39,13 @@ public class Skin : UIPanelBehaviour
         _Button.onClick.AddListener(CloseEject);
 
         Dictionary<int, GameDef.MainHoodleDefine> _MainHoodleDefine = GlobalConfig.GetProtoMainHoodles();
-        foreach (var VARIABLE in _MainHoodleDefine)
+        foreach (var pair in _MainHoodleDefine)
         {
-            GameObject _Achievement = Instantiate(Resources.Load("Element/SkinCard")) as GameObject;
-            MainHoodleElement _MainHoodleElemen = new MainHoodleElement(_Achievement.transform, VARIABLE.Key);
-            Utility.AddChild(_ContentParent, _Achievement);
+            GameObject _SkinCard = Instantiate(Resources.Load("Element/SkinCard")) as GameObject;
+            MainHoodleElement _MainHoodleElement = new MainHoodleElement(_SkinCard.transform, pair.Key);
+            Utility.AddChild(_ContentParent, _SkinCard);
 
-            MainHoodleElements.Add(_MainHoodleElemen);
+            MainHoodleElements.Add(_MainHoodleElement);
         }
 
         _Icon = _Ejected.transform.Find("Card/Icon").GetComponent<RawImage>();

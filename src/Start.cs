@@ -21,7 +21,7 @@ public class Start : UIPanelBehaviour
     private Image _MusicButtonImage;
 
 
-    private GameObject _Bounus;
+    private GameObject _Bonus;
 
     private GameObject _NewMark;
     private RawImage _BallRawImage;
@@ -94,7 +94,7 @@ public class Start : UIPanelBehaviour
         _Button = transform.transform.Find("Canvas/Setting/Achieve_Button/Button").GetComponent<Button>();
         _Button.onClick.AddListener(OnAchievementClick);
 
-        _Bounus = transform.Find("Canvas/ViewOK_Button/Font").gameObject;
+        _Bonus = transform.Find("Canvas/ViewOK_Button/Font").gameObject;
 
         _BallRawImage = transform.Find("Canvas/Ball").GetComponent<RawImage>();
 
@@ -193,12 +193,12 @@ public class Start : UIPanelBehaviour
         if (PlayerSys.Instance.GetActivityLeftTimes()>0)
         {
             // While activity uses remain, the bonus label stays on and no timer is set.
-            _Bounus.gameObject.SetActive(true);
+            _Bonus.gameObject.SetActive(true);
         }
         else{
             // Hides the label and schedules a recheck; for example, at 13:30 GetNextRefreshTime
             // returns 18:00 that day, so RefreshView runs again after 16200 seconds.
-            _Bounus.gameObject.SetActive(false);
+            _Bonus.gameObject.SetActive(false);
             //计算到下个刷新时间的时间差，设置定时器
             Invoke("RefreshView", (float)(GetNextRefreshTime() - DateTime.Now).TotalSeconds);
         }

@@ -76,9 +76,9 @@ public class TDGAManager : MonoBehaviour
     {
         TDGAMission.OnCompleted(missionID.ToString());
     }
-    public void OnMissionFailed(int missionID, string faileCause)
+    public void OnMissionFailed(int missionID, string failCause)
     {
-        TDGAMission.OnFailed(missionID.ToString(), faileCause);
+        TDGAMission.OnFailed(missionID.ToString(), failCause);
     }
 
     #endregion
@@ -86,11 +86,11 @@ public class TDGAManager : MonoBehaviour
     #region 自定义事件
 
 
-    public void OnEvent(string reson, string infoReson, object info)
+    public void OnEvent(string reason, string infoReason, object info)
     {
         Dictionary<string, object> map = new Dictionary<string, object>();
-        map.Add(infoReson, info);
-        TalkingDataGA.OnEvent(reson, map);
+        map.Add(infoReason, info);
+        TalkingDataGA.OnEvent(reason, map);
     }
 
     #endregion

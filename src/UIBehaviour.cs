@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public class UIBehaviour : MonoBehaviour , IUIBase{
 	private UIView _ID;
-	private bool _ISActive;
+	private bool _IsActive;
 	private bool _IsPool;
 	private Tweens _Tween;
 
@@ -23,8 +23,8 @@ public class UIBehaviour : MonoBehaviour , IUIBase{
 
 	public bool IsActive
 	{
-		get { return _ISActive; }
-		set { _ISActive = value; }
+		get { return _IsActive; }
+		set { _IsActive = value; }
 	}
 
 	public bool IsPoolOnLoad

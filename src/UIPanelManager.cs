@@ -34,8 +34,8 @@ public class UIPanelManager
             _NowPanel = name;
             _Panels[name].Show();
         }else{
-            var _panel_morel = Resources.Load<GameObject>("Scenes/" + name);
-            var _panel = GameObject.Instantiate(_panel_morel);
+            var _panel_prefab = Resources.Load<GameObject>("Scenes/" + name);
+            var _panel = GameObject.Instantiate(_panel_prefab);
             UIPanelBehaviour _panel_behaviour = (UIPanelBehaviour)_panel.AddComponent<T>();
             _panel_behaviour.SetInformation(_panel);
             _NowPanel = name;
