@@ -363,8 +363,8 @@ public class EndlessMainHoodle : MonoBehaviour
         float z = 0;
         if (_Rigidbody.velocity.x != 0)
         {
-            x = Mathf.Sqrt(Mathf.Pow(addSpeed, 2) / (1 + Mathf.Pow((float)_Rigidbody.velocity.z / (float)_Rigidbody.velocity.x, 2)));
-            z = Mathf.Abs(x * (float)_Rigidbody.velocity.z / (float)_Rigidbody.velocity.x);
+            x = Mathf.Sqrt(Mathf.Pow(addSpeed, 2) / (1 + Mathf.Pow(_Rigidbody.velocity.z / _Rigidbody.velocity.x, 2)));
+            z = Mathf.Abs(x * _Rigidbody.velocity.z / _Rigidbody.velocity.x);
         }
         else
         {

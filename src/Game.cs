@@ -145,7 +145,7 @@ internal class Game : UIPanelBehaviour
         _PowerSlider.fillAmount = 0f;
         _PowerGameObject.SetActive(false);
 
-        HalfCameraWidth = UnityEngine.Camera.main.orthographicSize * ((float)Screen.width / (float)Screen.height) * BallBig;
+        HalfCameraWidth = UnityEngine.Camera.main.orthographicSize * ((float)Screen.width / Screen.height) * BallBig;
         HalfCameraHeight = UnityEngine.Camera.main.orthographicSize * BallBig;
 
         _EndPanel = transform.Find("UI/EndUI").gameObject;

@@ -155,14 +155,9 @@ public class Skin : UIPanelBehaviour
         AudioControl.Instance.PlaySound(AudioControl.SoundType.Button);
         _Ejected.SetActive(false);
 
-        int Num = 0;
-
         for (int i = 0; i < MainHoodleElements.Count; i++)
         {
-            if (MainHoodleElements[i].SetInformation())
-            {
-                Num++;
-            }
+            MainHoodleElements[i].SetInformation();
         }
     }
 

@@ -36,7 +36,7 @@ public class UIPanelManager
         }else{
             var _panel_prefab = Resources.Load<GameObject>("Scenes/" + name);
             var _panel = GameObject.Instantiate(_panel_prefab);
-            UIPanelBehaviour _panel_behaviour = (UIPanelBehaviour)_panel.AddComponent<T>();
+            UIPanelBehaviour _panel_behaviour = _panel.AddComponent<T>();
             _panel_behaviour.SetInformation(_panel);
             _NowPanel = name;
             _Panels.Add(name, _panel_behaviour);
