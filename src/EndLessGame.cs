@@ -233,7 +233,7 @@ public class EndLessGame : UIPanelBehaviour
 
         _LifeText.text = _MainHoodle.NowLife.ToString();
         RollingNum = _MainHoodle.NowLife;
-        EnergyImage.fillAmount = _MainHoodle.NowLife / 20f;
+        EnergyImage.fillAmount = _MainHoodle.NowLife / (float)EndlessMainHoodle.MaxLife;
         Create();
 
         GameCenterManager.ReportProgress("ACHIEVEMENT_ID_ENDLESS_1", 1);
@@ -276,7 +276,7 @@ public class EndLessGame : UIPanelBehaviour
             {
                 RollingNum--;
             }
-            EnergyImage.fillAmount = RollingNum / 20f;
+            EnergyImage.fillAmount = RollingNum / (float)EndlessMainHoodle.MaxLife;
             _LifeText.text = RollingNum.ToString();
             if (RollingNum != end)
                 yield return new WaitForSeconds(eachTime);
@@ -849,7 +849,7 @@ public class EndLessGame : UIPanelBehaviour
         _GoButton.localRotation = Quaternion.AngleAxis(180 * _PowerSlider.fillAmount, Vector3.back);
         if (_PowerCoefficient <= SliderCoefficient)
         {
-            _PowerSlider.fillAmount = _PowerCoefficient / 25f;
+            _PowerSlider.fillAmount = _PowerCoefficient / (float)SliderCoefficient;
             _PowerCoefficient++;
         }
     }

@@ -445,7 +445,7 @@ public class EndlessMainHoodle : MonoBehaviour
 
     public void Relive()
     {
-        ChangeHP(20);
+        ChangeHP(MaxLife);
         Check = true;
 
         AlreadyRelive = true;

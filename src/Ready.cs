@@ -62,7 +62,7 @@ public class Ready : UIPanelBehaviour
         _NextGameObject = transform.Find("Canvas/Next").gameObject;
         _LastGameObject = transform.Find("Canvas/Last").gameObject;
 
-        for (int i = 0; i < (PlayerSys.Instance.GetMaxLevel() + 12) / 12; i++)
+        for (int i = 0; i < (PlayerSys.Instance.GetMaxLevel() + LevelPage.Max_Level_One_Page) / LevelPage.Max_Level_One_Page; i++)
         {
             AddNewLevel(i);
         }
@@ -71,7 +71,7 @@ public class Ready : UIPanelBehaviour
 
         _ChoiceList = transform.Find("Canvas/ChoiceList/Viewport/Content");
         GameObject choicePrefab = Resources.Load<GameObject>("Element/Choice");
-        for (int i = 0; i < (GlobalConfig.GetProtoLevelNum() + 12) / 12; i++)
+        for (int i = 0; i < (GlobalConfig.GetProtoLevelNum() + LevelPage.Max_Level_One_Page) / LevelPage.Max_Level_One_Page; i++)
         {
             ChoiceImage.Add(i, Utility.AddChild(_ChoiceList, UnityEngine.Object.Instantiate<GameObject>(choicePrefab)).GetComponent<Image>());
         }
@@ -79,7 +79,7 @@ public class Ready : UIPanelBehaviour
 
     protected override void CustomUpdate()
     {
-        if (_ScrollRect.horizontalNormalizedPosition >= 1F && _AllPageCount < (PlayerSys.Instance.GetMaxLevel() + 12) / 12)
+        if (_ScrollRect.horizontalNormalizedPosition >= 1F && _AllPageCount < (PlayerSys.Instance.GetMaxLevel() + LevelPage.Max_Level_One_Page) / LevelPage.Max_Level_One_Page)
         {
             AddNewLevel(_AllPageCount);
         }
@@ -210,14 +210,14 @@ public class Ready : UIPanelBehaviour
 
         Global.Instance.ShowTitle(Global.TitleType.Pull);
 
-        for (int i = _AllPageCount; i < (PlayerSys.Instance.GetMaxLevel() + 12) / 12; i++)
+        for (int i = _AllPageCount; i < (PlayerSys.Instance.GetMaxLevel() + LevelPage.Max_Level_One_Page) / LevelPage.Max_Level_One_Page; i++)
         {
             AddNewLevel(i);
         }
 
         if (Global.Instance.IsNext)
         {
-            PlayerSys.Instance.SetLastPageIndex(Global.Instance.NowChoiceLevel / 12);
+            PlayerSys.Instance.SetLastPageIndex(Global.Instance.NowChoiceLevel / LevelPage.Max_Level_One_Page);
         }
 
 
@@ -279,7 +279,7 @@ public class Ready : UIPanelBehaviour
 
     void RefreshMap(int level)
     {
-        Levels[(level - 1)/12].RefreshMap(level - 1);
+        Levels[(level - 1)/LevelPage.Max_Level_One_Page].RefreshMap(level - 1);
     }
 
     IEnumerator AutoNext(bool alreadyUnlockLevel)
