@@ -138,21 +138,21 @@ public class Activity : UIPanelBehaviour
     {
         while (true)
         {
-            if (System.DateTime.Now.Hour < 9)
+            if (System.DateTime.Now.Hour < Def.RefreshActivityTime.First)
             {
-                _Time.text = "9:00";
+                _Time.text = Def.RefreshActivityTime.FirstText;
             }
-            else if (System.DateTime.Now.Hour >= 9 && System.DateTime.Now.Hour < 12)
+            else if (System.DateTime.Now.Hour >= Def.RefreshActivityTime.First && System.DateTime.Now.Hour < Def.RefreshActivityTime.Second)
             {
-                _Time.text = "12:00";
+                _Time.text = Def.RefreshActivityTime.SecondText;
             }
-            else if (System.DateTime.Now.Hour >= 12 && System.DateTime.Now.Hour < 18)
+            else if (System.DateTime.Now.Hour >= Def.RefreshActivityTime.Second && System.DateTime.Now.Hour < Def.RefreshActivityTime.Third)
             {
-                _Time.text = "18:00";
+                _Time.text = Def.RefreshActivityTime.ThirdText;
             }
-            else if (System.DateTime.Now.Hour >= 18 && System.DateTime.Now.Hour <= 24)
+            else if (System.DateTime.Now.Hour >= Def.RefreshActivityTime.Third && System.DateTime.Now.Hour <= 24)
             {
-                _Time.text = "9:00";
+                _Time.text = Def.RefreshActivityTime.FirstText;
             }
             yield return new WaitForSeconds((float)PlayerSys.Instance.GetLeftActivityRefreshTime().TotalSeconds);
             Refresh();
@@ -221,26 +221,26 @@ public class Activity : UIPanelBehaviour
             System.DateTime nowDateTime = System.DateTime.Now;
             System.DateTime nextDateTime = System.DateTime.MaxValue;
             //获取下次刷新时间
-            if (nowDateTime.Hour < 9)
+            if (nowDateTime.Hour < Def.RefreshActivityTime.First)
             {
-                nextDateTime = new System.DateTime(nowDateTime.Year, nowDateTime.Month, nowDateTime.Day, 9, 0, 0);
+                nextDateTime = new System.DateTime(nowDateTime.Year, nowDateTime.Month, nowDateTime.Day, Def.RefreshActivityTime.First, 0, 0);
             }
-            else if (nowDateTime.Hour >= 9 && nowDateTime.Hour < 12)
+            else if (nowDateTime.Hour >= Def.RefreshActivityTime.First && nowDateTime.Hour < Def.RefreshActivityTime.Second)
             {
-                nextDateTime = new System.DateTime(nowDateTime.Year, nowDateTime.Month, nowDateTime.Day, 12, 0, 0);
+                nextDateTime = new System.DateTime(nowDateTime.Year, nowDateTime.Month, nowDateTime.Day, Def.RefreshActivityTime.Second, 0, 0);
             }
-            else if (nowDateTime.Hour >= 12 && nowDateTime.Hour < 18)
+            else if (nowDateTime.Hour >= Def.RefreshActivityTime.Second && nowDateTime.Hour < Def.RefreshActivityTime.Third)
             {
-                nextDateTime = new System.DateTime(nowDateTime.Year, nowDateTime.Month, nowDateTime.Day, 18, 0, 0);
+                nextDateTime = new System.DateTime(nowDateTime.Year, nowDateTime.Month, nowDateTime.Day, Def.RefreshActivityTime.Third, 0, 0);
             }
-            else if (nowDateTime.Hour >= 18 && nowDateTime.Hour < 21)
+            else if (nowDateTime.Hour >= Def.RefreshActivityTime.Third && nowDateTime.Hour < 21)
             {
-                nextDateTime = new System.DateTime(nowDateTime.Year, nowDateTime.Month, nowDateTime.Day, 9, 0, 0).AddDays(1);
+                nextDateTime = new System.DateTime(nowDateTime.Year, nowDateTime.Month, nowDateTime.Day, Def.RefreshActivityTime.First, 0, 0).AddDays(1);
             }
             else if (nowDateTime.Hour >= 21 && nowDateTime.Hour <= 24)
             {
                 System.DateTime tempDateTime = nowDateTime.AddDays(1);
-                nextDateTime = new System.DateTime(tempDateTime.Year, tempDateTime.Month, tempDateTime.Day, 9, 0, 0);
+                nextDateTime = new System.DateTime(tempDateTime.Year, tempDateTime.Month, tempDateTime.Day, Def.RefreshActivityTime.First, 0, 0);
             }
             Global.Instance.ShowRefreshText(nextDateTime.Hour);
             yield break;

@@ -73,7 +73,7 @@ public class Energy
         ShowTitleBeforeShowEnergyPanel = titleActive;
         Global.Instance.ShowTitle(Global.TitleType.Pop);
         RefreshEnergy();
-        if (PlayerSys.Instance.GetEnergy() < 20 || PlayerSys.Instance.IsUnlimitedEnergy())
+        if (PlayerSys.Instance.GetEnergy() < Def.MaxEnergy || PlayerSys.Instance.IsUnlimitedEnergy())
         {
             if (RefreshTimeTask == null || (RefreshTimeTask != null && !RefreshTimeTask.Running))
             {
@@ -134,7 +134,7 @@ public class Energy
 
             TimeCountText.Apply(110);
             TimeSpan ts = PlayerSys.Instance.GetRecoverEnergy();
-            if (ts.TotalMinutes >= 2)
+            if (ts.TotalMinutes >= Def.RecoverEnergy)
             {
                 TimeText.text = "00:00:00";
             }
@@ -153,7 +153,7 @@ public class Energy
 
     private void OnEnergyButtonClick()
     {
-        if (PlayerSys.Instance.GetEnergy() == 99)
+        if (PlayerSys.Instance.GetEnergy() == Def.MaxOverflowEnergy)
         {
             Global.Instance.ShowDialog(125);  //体力满了
         }
@@ -161,9 +161,9 @@ public class Energy
         {
             if (PlayerSys.Instance.ChangeGold(-(int)EnergyCoinDefine.Price))
             {
-                if (PlayerSys.Instance.GetEnergy()+ EnergyCoinDefine.Num > 99)
+                if (PlayerSys.Instance.GetEnergy()+ EnergyCoinDefine.Num > Def.MaxOverflowEnergy)
                 {
-                    PlayerSys.Instance.ChangeEnergy(99 - PlayerSys.Instance.GetEnergy());
+                    PlayerSys.Instance.ChangeEnergy(Def.MaxOverflowEnergy - PlayerSys.Instance.GetEnergy());
                 }
                 else
                 {

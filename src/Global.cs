@@ -263,7 +263,7 @@ public class Global : MonoBehaviour
     }
     private IEnumerator RefreshEnergyCoroutine()
     {
-        if (PlayerSys.Instance.GetEnergy() < 20)
+        if (PlayerSys.Instance.GetEnergy() < Def.MaxEnergy)
         {
             yield return new WaitForSeconds((float)PlayerSys.Instance.GetRecoverEnergy().TotalSeconds);
             _RefreshEnergyTask = new Task(RefreshEnergyCoroutine(), true);
@@ -327,19 +327,19 @@ public class Global : MonoBehaviour
 
     private void AddEverydayNotification()
     {
-        if ( ( System.DateTime.Now.Hour < 9 ) || (System.DateTime.Now.Hour >= 18 && System.DateTime.Now.Hour <= 24 )  )
+        if ( ( System.DateTime.Now.Hour < Def.RefreshActivityTime.First ) || (System.DateTime.Now.Hour >= Def.RefreshActivityTime.Third && System.DateTime.Now.Hour <= 24 )  )
         {
             AddEverydayNotification(PlayerSys.Instance.GetLeftActivityRefreshTime());
             AddEverydayNotification(PlayerSys.Instance.GetLeftActivityRefreshTime() + new System.TimeSpan(3, 0, 0));
             AddEverydayNotification(PlayerSys.Instance.GetLeftActivityRefreshTime() + new System.TimeSpan(9, 0, 0));
         }
-        else if (System.DateTime.Now.Hour >= 9 && System.DateTime.Now.Hour < 12)
+        else if (System.DateTime.Now.Hour >= Def.RefreshActivityTime.First && System.DateTime.Now.Hour < Def.RefreshActivityTime.Second)
         {
             AddEverydayNotification(PlayerSys.Instance.GetLeftActivityRefreshTime());
             AddEverydayNotification(PlayerSys.Instance.GetLeftActivityRefreshTime() + new System.TimeSpan(6, 0, 0));
             AddEverydayNotification(PlayerSys.Instance.GetLeftActivityRefreshTime() + new System.TimeSpan(21, 0, 0));
         }
-        else if (System.DateTime.Now.Hour >= 12 && System.DateTime.Now.Hour < 18)
+        else if (System.DateTime.Now.Hour >= Def.RefreshActivityTime.Second && System.DateTime.Now.Hour < Def.RefreshActivityTime.Third)
         {
             AddEverydayNotification(PlayerSys.Instance.GetLeftActivityRefreshTime());
             AddEverydayNotification(PlayerSys.Instance.GetLeftActivityRefreshTime() + new System.TimeSpan(15, 0, 0));
@@ -350,12 +350,12 @@ public class Global : MonoBehaviour
         AddCallBackNotification(new System.TimeSpan(72, 0, 0));
         AddCallBackNotification(new System.TimeSpan(168, 0, 0));
 
-        if (PlayerSys.Instance.GetEnergy() < 20)
+        if (PlayerSys.Instance.GetEnergy() < Def.MaxEnergy)
         {
             NotificationBuilder notificationBuilder = new NotificationBuilder(++NotificationNum,
                           LocalizationManager.Instance.GetCurLocal(1002),
                           LocalizationManager.Instance.GetCurLocal(1003));
-            System.TimeSpan delayTimeSpan = PlayerSys.Instance.GetRecoverEnergy() + new System.TimeSpan(0, 2 * (20 - PlayerSys.Instance.GetEnergy() - 1), 0);
+            System.TimeSpan delayTimeSpan = PlayerSys.Instance.GetRecoverEnergy() + new System.TimeSpan(0, Def.RecoverEnergy * (Def.MaxEnergy - PlayerSys.Instance.GetEnergy() - 1), 0);
             notificationBuilder.setDelay(delayTimeSpan);
             notificationBuilder.setDefaults(-1);
             notificationBuilder.setSmallIcon("icon");

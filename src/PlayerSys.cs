@@ -87,7 +87,7 @@ public class PlayerSys {
             UnLockMainHoodle(1);
             Archive.MusicOn = true;
             Archive.CurLanguage = (int)SystemLanguage.Unknown;
-            Archive.Energy = 20;
+            Archive.Energy = Def.MaxEnergy;
             Archive.ArchiveVersion = NowArchiveVersion;
             ArchiveManager.Instance.AddArchiveData(Archive);
         }
@@ -294,22 +294,22 @@ public class PlayerSys {
         DateTime lastRefreshTime = new DateTime(Instance.GetLastRefreshTime());
         DateTime nowTime = DateTime.Now;
         DateTime toBeComparedTime = DateTime.MinValue;//要比较的时间
-        if (nowTime.Hour < 9)
+        if (nowTime.Hour < Def.RefreshActivityTime.First)
         {
             DateTime yesterday = nowTime.AddDays((-1));
-            toBeComparedTime = new DateTime(yesterday.Year, yesterday.Month, yesterday.Day, 18, 0, 0);
+            toBeComparedTime = new DateTime(yesterday.Year, yesterday.Month, yesterday.Day, Def.RefreshActivityTime.Third, 0, 0);
         }
-        else if (nowTime.Hour >= 9 && nowTime.Hour < 12)
+        else if (nowTime.Hour >= Def.RefreshActivityTime.First && nowTime.Hour < Def.RefreshActivityTime.Second)
         {
-            toBeComparedTime = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, 9, 0, 0);
+            toBeComparedTime = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, Def.RefreshActivityTime.First, 0, 0);
         }
-        else if (nowTime.Hour >= 12 && nowTime.Hour < 18)
+        else if (nowTime.Hour >= Def.RefreshActivityTime.Second && nowTime.Hour < Def.RefreshActivityTime.Third)
         {
-            toBeComparedTime = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, 12, 0, 0);
+            toBeComparedTime = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, Def.RefreshActivityTime.Second, 0, 0);
         }
-        else if (nowTime.Hour >= 18 && nowTime.Hour <= 24)
+        else if (nowTime.Hour >= Def.RefreshActivityTime.Third && nowTime.Hour <= 24)
         {
-            toBeComparedTime = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, 18, 0, 0);
+            toBeComparedTime = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, Def.RefreshActivityTime.Third, 0, 0);
         }
         bool isRefresh = false;
         if (lastRefreshTime < toBeComparedTime)
@@ -326,9 +326,9 @@ public class PlayerSys {
             // Picks two different slots from 0 to 5, one for a skin reward and one for an energy
             // reward; the other four get gold. Example: skinIndex 2 and energyIndex 5 give gold,
             // gold, skin, gold, gold, energy.
-            int skinIndex = RandomANeverSeeIndex(new int[]{}, 0, 6);
-            int energyIndex = RandomANeverSeeIndex(new int[] { skinIndex }, 0, 6);
-            for (int i = 0; i < 6; i++)
+            int skinIndex = RandomANeverSeeIndex(new int[]{}, 0, Def.ACTIVITY_NUM);
+            int energyIndex = RandomANeverSeeIndex(new int[] { skinIndex }, 0, Def.ACTIVITY_NUM);
+            for (int i = 0; i < Def.ACTIVITY_NUM; i++)
             {
                 if (i == skinIndex)
                 {
@@ -347,7 +347,7 @@ public class PlayerSys {
             Archive.Rewards.AddRange(rewards);
             // Pads the list to six entries with -1, so any slots the libraries did not fill count
             // as already claimed.
-            for (int i = rewards.Count; i < 6; i++)
+            for (int i = rewards.Count; i < Def.ACTIVITY_NUM; i++)
             {
                 Archive.Rewards.Add(-1);
             }
@@ -371,22 +371,22 @@ public class PlayerSys {
         // tomorrow's 9:00. Example: at 13:15 it returns 4 hours 45 minutes.
         DateTime nowTime = DateTime.Now;
         DateTime toBeComparedTime = DateTime.MaxValue;//要比较的时间
-        if (nowTime.Hour < 9)
+        if (nowTime.Hour < Def.RefreshActivityTime.First)
         {
-            toBeComparedTime = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, 9, 0, 0);
+            toBeComparedTime = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, Def.RefreshActivityTime.First, 0, 0);
         }
-        else if (nowTime.Hour >= 9 && nowTime.Hour < 12)
+        else if (nowTime.Hour >= Def.RefreshActivityTime.First && nowTime.Hour < Def.RefreshActivityTime.Second)
         {
-            toBeComparedTime = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, 12, 0, 0);
+            toBeComparedTime = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, Def.RefreshActivityTime.Second, 0, 0);
         }
-        else if (nowTime.Hour >= 12 && nowTime.Hour < 18)
+        else if (nowTime.Hour >= Def.RefreshActivityTime.Second && nowTime.Hour < Def.RefreshActivityTime.Third)
         {
-            toBeComparedTime = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, 18, 0, 0);
+            toBeComparedTime = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, Def.RefreshActivityTime.Third, 0, 0);
         }
-        else if (nowTime.Hour >= 18 && nowTime.Hour <= 24)
+        else if (nowTime.Hour >= Def.RefreshActivityTime.Third && nowTime.Hour <= 24)
         {
             DateTime tomorrow = nowTime.AddDays(1);
-            toBeComparedTime = new DateTime(tomorrow.Year, tomorrow.Month, tomorrow.Day, 9, 0, 0);
+            toBeComparedTime = new DateTime(tomorrow.Year, tomorrow.Month, tomorrow.Day, Def.RefreshActivityTime.First, 0, 0);
         }
         return (toBeComparedTime - nowTime);
     }
@@ -449,9 +449,9 @@ public class PlayerSys {
         // returns false with nothing saved. A change of 0 still saves and fires RefreshEnergy.
         if(num > 0)
         {
-            if(Archive.Energy + num >= 99)
+            if(Archive.Energy + num >= Def.MaxOverflowEnergy)
             {
-                Archive.Energy += 99 - Archive.Energy;
+                Archive.Energy += Def.MaxOverflowEnergy - Archive.Energy;
             }
             else
             {
@@ -465,7 +465,7 @@ public class PlayerSys {
                 Archive.Energy += num;
                 // Any spend that leaves energy below 20 restarts the refill clock at now, even if
                 // a refill was already counting down.
-                if(Archive.Energy < 20)
+                if(Archive.Energy < Def.MaxEnergy)
                 {
                     Archive.CostEnergyTick = DateTime.Now.Ticks;
                 }
@@ -490,7 +490,7 @@ public class PlayerSys {
     {
         // Returns TimeSpan.MaxValue when no refill is due. Below 20 it also applies the refills
         // earned so far, so this getter can change and save energy.
-        if (Archive.Energy >= 20)
+        if (Archive.Energy >= Def.MaxEnergy)
         {
             return TimeSpan.MaxValue;
         }
@@ -499,22 +499,22 @@ public class PlayerSys {
             TimeSpan span = new TimeSpan(DateTime.Now.Ticks - Archive.CostEnergyTick);
             // Grants one point per full two minutes since CostEnergyTick. Example: 15 energy with
             // 7 minutes elapsed gives 3 points, reaching 18.
-            int totalRecoverEnergy = (int)(span.TotalMinutes / 2);
+            int totalRecoverEnergy = (int)(span.TotalMinutes / Def.RecoverEnergy);
             if (totalRecoverEnergy >= 1)
             {
                 // A refill that would reach 20 stops at exactly 20 and returns MaxValue.
-                if (Archive.Energy + totalRecoverEnergy >= 20)
+                if (Archive.Energy + totalRecoverEnergy >= Def.MaxEnergy)
                 {
-                    ChangeEnergy(20 - GetEnergy());
+                    ChangeEnergy(Def.MaxEnergy - GetEnergy());
                     return TimeSpan.MaxValue;
                 }
                 // Moves the clock back from now by the leftover part of an interval so that time
                 // is kept: in the 7-minute example the tick becomes one minute ago, and one minute
                 // is returned until the next point.
-                Archive.CostEnergyTick = DateTime.Now.AddMinutes(-(span.TotalMinutes % 2)).Ticks;
+                Archive.CostEnergyTick = DateTime.Now.AddMinutes(-(span.TotalMinutes % Def.RecoverEnergy)).Ticks;
                 ChangeEnergy(totalRecoverEnergy);
             }
-            return (new DateTime(Archive.CostEnergyTick).AddMinutes(2)) - DateTime.Now;
+            return (new DateTime(Archive.CostEnergyTick).AddMinutes(Def.RecoverEnergy)) - DateTime.Now;
         }
     }
 

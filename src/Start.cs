@@ -214,19 +214,19 @@ public class Start : UIPanelBehaviour
         // Every hour from 0 to 23 matches one branch below, so MaxValue is always replaced.
         DateTime nextRefreshTime = DateTime.MaxValue;
        
-        if (d.Hour>=0&&d.Hour<9)
+        if (d.Hour>=0&&d.Hour<Def.RefreshActivityTime.First)
         {
-             nextRefreshTime = new DateTime(d.Year, d.Month, d.Day, 9, 0, 0);
+             nextRefreshTime = new DateTime(d.Year, d.Month, d.Day, Def.RefreshActivityTime.First, 0, 0);
         }
-        else if (d.Hour >= 9 && d.Hour < 12)
+        else if (d.Hour >= Def.RefreshActivityTime.First && d.Hour < Def.RefreshActivityTime.Second)
         {
-            nextRefreshTime = new DateTime(d.Year, d.Month, d.Day, 12, 0, 0);
+            nextRefreshTime = new DateTime(d.Year, d.Month, d.Day, Def.RefreshActivityTime.Second, 0, 0);
         }
-        else if (d.Hour >= 12 && d.Hour < 18)
+        else if (d.Hour >= Def.RefreshActivityTime.Second && d.Hour < Def.RefreshActivityTime.Third)
         {
-            nextRefreshTime = new DateTime(d.Year, d.Month, d.Day, 18, 0, 0);
+            nextRefreshTime = new DateTime(d.Year, d.Month, d.Day, Def.RefreshActivityTime.Third, 0, 0);
         }
-        else if (d.Hour >= 18 && d.Hour < 21)
+        else if (d.Hour >= Def.RefreshActivityTime.Third && d.Hour < 21)
         {
             nextRefreshTime = new DateTime(d.Year, d.Month, d.Day, 21, 0, 0);
         }
@@ -235,7 +235,7 @@ public class Start : UIPanelBehaviour
             // From 21:00 on, the next boundary is 09:00 tomorrow; AddDays carries the month and
             // year, so 22:15 on a month's last day gives 09:00 on the next month's first day.
             DateTime dd = d.AddDays(1);
-            nextRefreshTime = new DateTime(dd.Year, dd.Month, dd.Day, 9, 0, 0);
+            nextRefreshTime = new DateTime(dd.Year, dd.Month, dd.Day, Def.RefreshActivityTime.First, 0, 0);
         }
         return nextRefreshTime;
     }
