@@ -96,22 +96,22 @@ public class ArchiveManager
     /// </summary>
     public void SaveArchive()
     {
-        MemoryStream msNoSer = new MemoryStream();
-        RuntimeTypeModel.Default.Serialize(msNoSer, CurArchive_);
+        MemoryStream ms = new MemoryStream();
+        RuntimeTypeModel.Default.Serialize(ms, CurArchive_);
 
         //器皿里面存储序列化后的二进制的字节数组
-        byte[] arrNoSer = msNoSer.ToArray();
+        byte[] arr = ms.ToArray();
         //将二进制数据写入硬盘本地的数据文件中
-        using (FileStream fsNoSer = File.Open(ArchiveFileName_, FileMode.Create))
+        using (FileStream fs = File.Open(ArchiveFileName_, FileMode.Create))
         {
             //先定位到流对象的起始位置
-            fsNoSer.Position = 0;
+            fs.Position = 0;
             //写入硬盘
-            fsNoSer.Write(arrNoSer, 0, arrNoSer.Length);
+            fs.Write(arr, 0, arr.Length);
         }
 
         //释放
-        msNoSer.Close();
+        ms.Close();
     }
 
     /// <summary>

@@ -51,7 +51,7 @@ public class Def {
         /// <summary>
         /// 障碍物层
         /// </summary>
-        public static readonly int ObstacleName = UnityEngine.LayerMask.GetMask("Obstacle");
+        public static readonly int ObstacleMask = UnityEngine.LayerMask.GetMask("Obstacle");
     }
 	
 	/// <summary>

@@ -857,9 +857,9 @@ public class EndLessGame : UIPanelBehaviour
     private void RefreshReflectionLine()
     {
         Vector3 lrpoint = Vector3.Cross(_Dir, Vector3.up).normalized * 0.25f;
-        bool isFindMid = Physics.Raycast(_MainHoodle.GameObject.transform.position, _Dir, out _MidHitInfo, 20, Def.Layer.ObstacleName);
-        bool isFindSide = Physics.Raycast(_MainHoodle.GameObject.transform.position + lrpoint, _Dir, out _SideHitInfo, 20, Def.Layer.ObstacleName);
-        bool isFindOtherSide = Physics.Raycast(_MainHoodle.GameObject.transform.position - lrpoint, _Dir, out _OtherSideHitInfo, 20, Def.Layer.ObstacleName);
+        bool isFindMid = Physics.Raycast(_MainHoodle.GameObject.transform.position, _Dir, out _MidHitInfo, 20, Def.Layer.ObstacleMask);
+        bool isFindSide = Physics.Raycast(_MainHoodle.GameObject.transform.position + lrpoint, _Dir, out _SideHitInfo, 20, Def.Layer.ObstacleMask);
+        bool isFindOtherSide = Physics.Raycast(_MainHoodle.GameObject.transform.position - lrpoint, _Dir, out _OtherSideHitInfo, 20, Def.Layer.ObstacleMask);
         RaycastHit hit = _MidHitInfo;
         if (isFindMid || isFindSide || isFindOtherSide)
         {
@@ -901,7 +901,7 @@ public class EndLessGame : UIPanelBehaviour
                 hit = _MidHitInfo;
                 isFromMid = true;
             }
-            Vector3 mm = Vector3.zero;
+            Vector3 lineHit = Vector3.zero;
             if (hit.collider.tag == "Hoodle")
             {
                 float radius = Vector3.Distance(hit.collider.transform.position, _MainHoodle.GameObject.transform.position);
@@ -910,25 +910,25 @@ public class EndLessGame : UIPanelBehaviour
                 float C = _Dir.normalized.x * (_MainHoodle.GameObject.transform.position + _Dir.normalized).z - _Dir.normalized.z * (_MainHoodle.GameObject.transform.position + _Dir.normalized).x;
                 float realDis = Mathf.Abs(A * hit.collider.transform.position.x + B * hit.collider.transform.position.z + C) / Mathf.Sqrt(A * A + B * B);
                 float transDist = Mathf.Sqrt(radius * radius - realDis * realDis);
-                mm = _MainHoodle.GameObject.transform.position + _Dir.normalized * transDist;
-                mm -= Mathf.Sqrt(0.25f - realDis * realDis) * _Dir.normalized;
+                lineHit = _MainHoodle.GameObject.transform.position + _Dir.normalized * transDist;
+                lineHit -= Mathf.Sqrt(0.25f - realDis * realDis) * _Dir.normalized;
             }
             else
             {
                 float ang = (90 - Vector3.Angle(_Dir, -hit.normal)) * Mathf.PI / 180;
                 if (isFromMid)
                 {
-                    mm = hit.point - 0.25f * _Dir.normalized / Mathf.Sin(ang);
+                    lineHit = hit.point - 0.25f * _Dir.normalized / Mathf.Sin(ang);
                 }
                 else
                 {
-                    mm = hit.point - (pos - _MainHoodle.GameObject.transform.position);
+                    lineHit = hit.point - (pos - _MainHoodle.GameObject.transform.position);
                 }
             }
-            _LineImage.fillAmount = Vector3.Distance(_MainHoodle.GameObject.transform.position, mm) * 100 / LineLong;
+            _LineImage.fillAmount = Vector3.Distance(_MainHoodle.GameObject.transform.position, lineHit) * 100 / LineLong;
             if (hit.collider.tag == "Hoodle")
             {
-                Vector3 v = hit.collider.transform.position - mm;
+                Vector3 v = hit.collider.transform.position - lineHit;
                 Vector3 tempV = Vector3.Cross(v, Vector3.down);
                 Vector3 tempV1 = Vector3.Cross(v, Vector3.up);
                 float angle = Vector3.Angle(_Dir, tempV);
@@ -942,7 +942,7 @@ public class EndLessGame : UIPanelBehaviour
                 {
                     lastV = tempV;
                 }
-                _ReflectionLine.transform.localPosition = new Vector3(mm.x * 100, mm.z * 100, 0);
+                _ReflectionLine.transform.localPosition = new Vector3(lineHit.x * 100, lineHit.z * 100, 0);
                 Vector3 trueV = Vector3.Cross(Vector3.back, lastV);
                 float angle2 = Vector3.Angle(Vector3.back, lastV);
                 if (angle2 >= 89.0f && angle2 <= 91.0f)
@@ -957,7 +957,7 @@ public class EndLessGame : UIPanelBehaviour
             else
             {
                 Vector3 dirV = Vector3.Reflect(_Dir, -hit.normal);
-                _ReflectionLine.transform.localPosition = new Vector3(mm.x * 100, mm.z * 100, 0);
+                _ReflectionLine.transform.localPosition = new Vector3(lineHit.x * 100, lineHit.z * 100, 0);
                 Vector3 trueV = Vector3.Cross(Vector3.back, dirV);
                 float angle2 = Vector3.Angle(Vector3.back, dirV);
                 _ReflectionLine.transform.localRotation = Quaternion.Euler(0f, 0f, trueV.y < 0 ? angle2 : -angle2);

@@ -59,8 +59,8 @@ public class EndlessMainHoodle : MonoBehaviour
             if (!_Rigidbody.IsSleeping())
             {
                 _MainHoodleIsFinish = false;
-                float velocity_direction = Time.deltaTime * 360 / (Mathf.PI / 2);
-                _HoodleMesh.Rotate(_Rigidbody.velocity.z * velocity_direction, 0, -_Rigidbody.velocity.x * velocity_direction, Space.World);
+                float angle = Time.deltaTime * 360 / (Mathf.PI / 2);
+                _HoodleMesh.Rotate(_Rigidbody.velocity.z * angle, 0, -_Rigidbody.velocity.x * angle, Space.World);
                 if (_Rigidbody.velocity.magnitude < THRESHOLD_VALUE)
                 {
                     if (_Rigidbody.velocity.magnitude < 0.02f)

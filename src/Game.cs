@@ -470,19 +470,19 @@ internal class Game : UIPanelBehaviour
             _Dir,
             out _MidHitInfo,
             20f,
-            Def.Layer.ObstacleName);
+            Def.Layer.ObstacleMask);
 
         bool _sideIsTouch = Physics.Raycast(_MainHoodle.GameObject.transform.position + _normalVector * 0.25f,
             _Dir,
             out _SideHitInfo,
             20f,
-            Def.Layer.ObstacleName);
+            Def.Layer.ObstacleMask);
         bool _otherSideIsTouch =
             Physics.Raycast(_MainHoodle.GameObject.transform.position - _normalVector * 0.25f,
                 _Dir,
                 out _OtherSideHitInfo,
                 20f,
-                Def.Layer.ObstacleName);
+                Def.Layer.ObstacleMask);
 
         RaycastHit _finalHitInfo = _MidHitInfo;
         if (_midIsTouch || _sideIsTouch || _otherSideIsTouch)

@@ -234,8 +234,8 @@ public class Start : UIPanelBehaviour
         {
             // From 21:00 on, the next boundary is 09:00 tomorrow; AddDays carries the month and
             // year, so 22:15 on a month's last day gives 09:00 on the next month's first day.
-            DateTime dd = d.AddDays(1);
-            nextRefreshTime = new DateTime(dd.Year, dd.Month, dd.Day, Def.RefreshActivityTime.First, 0, 0);
+            DateTime tomorrow = d.AddDays(1);
+            nextRefreshTime = new DateTime(tomorrow.Year, tomorrow.Month, tomorrow.Day, Def.RefreshActivityTime.First, 0, 0);
         }
         return nextRefreshTime;
     }
