@@ -245,7 +245,7 @@ public static class GlobalConfig
 
     #endregion
 
-    #region MainChess
+    #region MainHoodle
 
     public static Dictionary<int,MainHoodleDefine> GetProtoMainHoodles()
     {
